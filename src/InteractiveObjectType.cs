@@ -1,0 +1,9 @@
+/// <summary>
+/// Implicit values 0 to 2; inserting a member renumbers every member after it.
+/// </summary>
+public enum InteractiveObjectType
+{
+    Obstacle,
+    Collectable,
+    Destructible,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum MusicClipType
+{
+    Intro           = 1,
+    GamePlay        = 2,
+    GameOver        = 3,
+}

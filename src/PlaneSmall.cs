@@ -1,0 +1,75 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Small plane that flies 10 units right over a fixed 4 seconds once triggered.
+/// </summary>
+public class PlaneSmall : Destructible
+{
+    private static readonly Vector3 _locatTarget = new Vector3(10, 0, 0);
+    private static readonly float _movementTime = 4f;
+
+    public override DestructibleType DestructibleType
+    {
+        get { return global::DestructibleType.NpcPlaneSmall; }
+        protected set { }
+    }
+
+    public override int ConsumptionScore
+    {
+        get { return MSingleton<GameData>.Instance.currentBalance.scoreAirplaneSmall; }
+        protected set { }
+    }
+
+    public Transform planeExplosionTarget;
+
+    public override void Activate()
+    {
+        // Stops any flight left over from earlier use before re-centring.
+        StopCoroutine("MoveToPosition");
+        base.Activate();
+    }
+
+    public override void Deactivate()
+    {
+        StopCoroutine("MoveToPosition");
+        base.Deactivate();
+    }
+
+    public override void Consume(PlayerSesionStats playerSesionStats)
+    {
+        base.Consume(playerSesionStats);
+        SoundManager.Instance.PlaySingleSfx(E_SFX_Single.HitGround);
+        // The scream plays about half the time.
+        if (Random.Range(0, 2) == 1)
+        {
+            SoundManager.Instance.PlaySfxSeqence(E_SFX_Seqence.Scream, 10);
+        }
+        StopCoroutine("MoveToPosition");
+        // Screen blood plays along with the explosion.
+        MSingleton<FxManager>.Instance.CreateScreenBloodFx();
+        MSingleton<FxManager>.Instance.CreateSimplePulledFx(PullType.PlaneExplosion,transform.position);
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if(other.tag == "AdditionalActivator")
+        {
+            // Flight starts only when the activator trigger is entered.
+            StartCoroutine("MoveToPosition");
+        }
+    }
+
+    public IEnumerator MoveToPosition()
+    {
+        Vector3 currentPos = transform.localPosition;
+        float t = 0;
+        while (t < 1.0f)
+        {
+            // t reaches 1 after 4 seconds, where Lerp lands on the target.
+            t += Time.deltaTime / _movementTime;
+            transform.localPosition = Vector3.Lerp(currentPos, _locatTarget, t);
+            yield return null;
+        }
+    }
+}

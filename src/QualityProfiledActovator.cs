@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns its GameObject off on low-quality devices. Nothing here turns it back on.
+/// </summary>
+public class QualityProfiledActovator : MonoBehaviour
+{
+    void Start()
+    {
+        if (MSingleton<DeviceData>.Instance.currentQualityProfile == DeviceQualityProfile.Low)
+        {
+            this.gameObject.SetActive(false);
+        }
+    }
+}
