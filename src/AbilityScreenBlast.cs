@@ -58,7 +58,7 @@ public class AbilityScreenBlast : BaseActiveAbility
             
             var obj = c.GetComponent<BaseInteractiveObject>();
                     
-            // Destructible objects give fx and optional drops; Lethal ones only shake the camera.
+            // Destructible objects give fx and optional drops; Obstacle ones only shake the camera.
             // Both are consumed, and any other type is skipped.
             if (obj.Type == InteractiveObjectType.Destructible)
             {
@@ -83,7 +83,7 @@ public class AbilityScreenBlast : BaseActiveAbility
                         
                 obj.Consume(playerSesionStats);
             }
-            else if (obj.Type == InteractiveObjectType.Lethal)
+            else if (obj.Type == InteractiveObjectType.Obstacle)
             {
                 MSingleton<FxManager>.Instance.ShakeCamera(ShakeType.SmallExplosion);
                 obj.Consume(playerSesionStats);

@@ -22,7 +22,7 @@ public class BeamTrigger : MonoBehaviour
         
         var obj = other.GetComponent<BaseInteractiveObject>();
                     
-        // Destructible objects give fx and optional drops; Lethal ones only shake the camera. Both
+        // Destructible objects give fx and optional drops; Obstacle ones only shake the camera. Both
         // are consumed.
         if (obj.Type == InteractiveObjectType.Destructible)
         {
@@ -45,7 +45,7 @@ public class BeamTrigger : MonoBehaviour
                     
             obj.Consume(playerSesionStats);
         }
-        else if(obj.Type == InteractiveObjectType.Lethal)
+        else if(obj.Type == InteractiveObjectType.Obstacle)
         {
             MSingleton<FxManager>.Instance.ShakeCamera(ShakeType.SmallExplosion);
             obj.Consume(playerSesionStats);

@@ -32,7 +32,7 @@ public class FlyingProjectile : MonoBehaviour
 
         var obj = other.GetComponent<BaseInteractiveObject>();
 
-        // Unlike the beam and the blast, the projectile can also drop a coin from Lethal objects.
+        // Unlike the beam and the blast, the projectile can also drop a coin from Obstacle objects.
         if (obj.Type == InteractiveObjectType.Destructible)
         {
             Vector3 objPos = obj.transform.position;
@@ -57,7 +57,7 @@ public class FlyingProjectile : MonoBehaviour
             }
 
         }
-        else if (obj.Type == InteractiveObjectType.Lethal)
+        else if (obj.Type == InteractiveObjectType.Obstacle)
         {
             MSingleton<FxManager>.Instance.ShakeCamera(ShakeType.SmallExplosion);
             obj.Consume(_playerSesionStats);

@@ -18,6 +18,8 @@ public class GameData : MSingleton<GameData>
     public int numberOfPlayedGamesInSesion = 0;
     public List<MysteryBoxReward> availableBoxRewards = new List<MysteryBoxReward>();
     public LeaderboardEntry lastTournamentWinner;
+    public List<GameBalanceScriptable> availableBalabceSettings = new List<GameBalanceScriptable>();
+    public int userAge;
     private Dictionary<string, int> currencies = new Dictionary<string, int>();
 
     public FacebookBonuses facebookBonuses = new FacebookBonuses();
@@ -198,6 +200,39 @@ public class GameData : MSingleton<GameData>
         TopScore = 0;
         numberOfPlayedGamesInSesion = 0;
         facebookBonuses.friends.Clear();
+    }
+
+    public int Coins
+    {
+        get { return GetCurrency(ConstData.COIN_SHORT_CODE); }
+    }
+
+    public int Shields
+    {
+        get { return playerInventory.GetItemQuantity(ConstData.ITEM_CODES[InventoryItem.Shield]); }
+    }
+
+    /// <summary>
+    /// Takes the coins locally when the player has enough of them.
+    /// </summary>
+    public bool SpendCoins(int amount)
+    {
+        if (Coins < amount)
+            return false;
+
+        ConsumeCurrenciesLocally(ConstData.COIN_SHORT_CODE, amount);
+        return true;
+    }
+
+    public void AddShield()
+    {
+        playerInventory.AddItemsToInventory(new List<PlayerInventory.PlayerInventoryItem> { new PlayerInventory.PlayerInventoryItem(ConstData.ITEM_CODES[InventoryItem.Shield], 1) });
+    }
+
+    public void ResetAllLocalData()
+    {
+        PlayerPrefs.DeleteAll();
+        ResetCurrentData();
     }
 
     /// <summary>

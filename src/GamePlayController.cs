@@ -32,7 +32,7 @@ public class GamePlayController : MSingleton<GamePlayController>
     {
         _gameProgression.StartGameProgression();
         _playerController.StartRun();
-        _uiManager.SwitchPanel(MSingleton<TutorialManager>.Instance.isTutorialDone ? UiPanelType.InGame : UiPanelType.IngameTutorial);
+        _uiManager.SwitchPanel(MSingleton<TutorialManager>.Instance.isTutorialDone ? UiPanelType.InGame : UiPanelType.Tutorial);
         QuickCall<OnGameStartedMessage>.Invoke(new OnGameStartedMessage());
     }
 
@@ -86,6 +86,11 @@ public class GamePlayController : MSingleton<GamePlayController>
         _playerController.Resume();
         _uiManager.SwitchPanel(UiPanelType.InGame);
         Time.timeScale = 1.0f;
+    }
+
+    public void SetNewBalance(GameBalanceScriptable balance)
+    {
+        MSingleton<GameData>.Instance.currentBalance = balance;
     }
 
     public void LoadInitScene()

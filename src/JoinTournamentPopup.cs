@@ -1,5 +1,4 @@
 using System;
-using BackEnd.Entity;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using QUALARA;
 using UnityEngine;
 using UnityEngine.UI;
 

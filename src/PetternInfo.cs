@@ -16,6 +16,8 @@ public class PetternInfo : BaseInteractiveObject
 		protected set { }
 	}
 
+	public override int ConsumptionScore { get; protected set; }
+
 	public override void Consume(PlayerSesionStats playerSesionStats)
 	{
 		playerSesionStats.SetCurrentPatternName(patternID);

@@ -1,29 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Designer markers placed in the editor; each value picks which gizmo OnDrawGizmos draws for that
-/// marker.
-/// </summary>
-public enum PlaceHolderType
-{
-    Laser_A,
-    Laser_B,
-    Laser_C,
-    Laser_Horizontal,
-    Laser_Diagonal_A,
-    Laser_Diagonal_B,
-    Coin,
-    NpcHumanA,
-    NpcPlaneSmall,
-    NpcPlaneBig,
-    NpcCarSmall,
-    NpcCarBig,
-    Rocket,
-    RageModeItem,
-    BoostItem
-}
-
-/// <summary>
 /// Editor-only helper: the gizmos show where a spawn sits and roughly how much room it covers.
 /// Types with no case, such as Laser_C variants beyond those listed, draw nothing.
 /// </summary>

@@ -199,7 +199,7 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates only Lethal objects tagged "Interactive" within the radius; other types are left
+    /// Deactivates only Obstacle objects tagged "Interactive" within the radius; other types are left
     /// alone. Every such collider must carry a BaseInteractiveObject.
     /// </summary>
     public static void DestroyObjectsInArea(Vector3 position, float area)
@@ -212,7 +212,7 @@ public class PlayerController : MonoBehaviour
             {
                 var obj = c.GetComponent<BaseInteractiveObject>();
 
-                if (obj.Type == InteractiveObjectType.Lethal)
+                if (obj.Type == InteractiveObjectType.Obstacle)
                 {
                     obj.Deactivate();
                 }

@@ -27,6 +27,8 @@ public class PlayerSesionStats : MonoBehaviour , IPlayerMovementUpdate
 
     private int _collectedMysteryBoxes;
 
+    private string _currentPatternName;
+
     private int _scoreMultiplier = 1;
  
     public int currentSocialGoalID;
@@ -473,6 +475,14 @@ public class PlayerSesionStats : MonoBehaviour , IPlayerMovementUpdate
 
             _currentDistance.Value = currentPos;
         }
+    }
+
+    /// <summary>
+    /// Keeps the name of the level pattern the player is in, as its PetternInfo marker reports it.
+    /// </summary>
+    public void SetCurrentPatternName(string patternName)
+    {
+        _currentPatternName = patternName;
     }
 
     public void OnPlayerKilled(string patternName)

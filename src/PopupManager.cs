@@ -91,6 +91,26 @@ public class PopupManager : MSingleton<PopupManager>
         }
     }
 
+    public void CreateSimplePopup(SimplePopupData data)
+    {
+        CreatePopup(PopupType.SimplePopup, data);
+    }
+
+    /// <summary>
+    /// The developer popup has no PopupType, so its reference is found by its class.
+    /// </summary>
+    public void CreateDevPopup(DevPopupData data)
+    {
+        BasePopup popup = popupReferences.OfType<DevPopup>().FirstOrDefault();
+        if (popupContainer == null || popup == null)
+        {
+            Debug.LogError("Can't find popup reference!");
+            return;
+        }
+
+        Instantiate(popup, popupContainer).Show(data, this);
+    }
+
     /// <summary>
     /// Does not check for a null container, so with no container it is created at the root. The
     /// caller must destroy the returned object.

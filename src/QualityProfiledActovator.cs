@@ -7,7 +7,7 @@ public class QualityProfiledActovator : MonoBehaviour
 {
     void Start()
     {
-        if (MSingleton<DeviceData>.Instance.currentQualityProfile == DeviceQualityProfile.Low)
+        if (MSingleton<DeviceData>.Instance.currentQualityProfile == QualityProfile.Low)
         {
             this.gameObject.SetActive(false);
         }

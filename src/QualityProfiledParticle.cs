@@ -18,7 +18,7 @@ public class QualityProfiledParticle : MonoBehaviour
 
             em.enabled = true;
 
-            if (MSingleton<DeviceData>.Instance.currentQualityProfile == DeviceQualityProfile.Low)
+            if (MSingleton<DeviceData>.Instance.currentQualityProfile == QualityProfile.Low)
             {
                 // x and y are the burst's min and max counts, truncated to short: (1.9, 4.7) gives
                 // 1 to 4 particles. With one cycle, repeatInterval has no effect.

@@ -58,6 +58,16 @@ public class SimplePopupData
     public Action onPositive;
     public Action onNegative;
 
+    public SimplePopupData()
+    {
+    }
+
+    // The names the older screens build this data with.
+    public string popupTitle { get { return titleLabel; } set { titleLabel = value; } }
+    public string popupBody { get { return bodyLabel; } set { bodyLabel = value; } }
+    public Action onPositiveBtn { get { return onPositive; } set { onPositive = value; } }
+    public Action onNegativeBtn { get { return onNegative; } set { onNegative = value; } }
+
     public SimplePopupData(string titleLabel, string bodyLabel, string positiveBtnLabel, string negativeBtnLabel, Action onPositive = null, Action onNegative = null)
     {
         this.titleLabel = titleLabel;

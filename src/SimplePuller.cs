@@ -22,7 +22,7 @@ public class SimplePuller : MonoBehaviour
         float spawnHeightOffset = 0;
 
         //choose between low and high prefab based on the quality profile
-        GameObject toSpawn = MSingleton<DeviceData>.Instance.currentQualityProfile == DeviceQualityProfile.Low ? LowPrefab : HighPrefab;
+        GameObject toSpawn = MSingleton<DeviceData>.Instance.currentQualityProfile == QualityProfile.Low ? LowPrefab : HighPrefab;
 
         for (int i = 0; i < size; i++)
         {

@@ -140,7 +140,7 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    public void PlayVoice(E_SfxVoiceType type, float delay, float volume, bool forcePlaying = true)
+    public void PlayVoice(E_SfxVoiceType type, float delay = 0f, float volume = 1f, bool forcePlaying = true)
     {
         rexVoice.Play(type, delay, volume, forcePlaying);
     }

@@ -173,7 +173,7 @@ public class StateInGame : PlayerFsmState, IProgressionObject
     /// </summary>
     public override void OnCollidedWith(BaseInteractiveObject o)
     {
-        if (o.Type == InteractiveObjectType.KillPlayer && !_isImmortal)
+        if (o.Type == InteractiveObjectType.Obstacle && !_isImmortal)
         {
             SoundManager.Instance.PlayVoice(_getHitVoices[Random.Range(0, _getHitVoices.Length)], 0f, 1f, true);
             SoundManager.Instance.PlaySingleSfx(E_SFX_Single.GetHit);

@@ -1,4 +1,3 @@
-using Sandbox.PopupSystem;
 using UnityEngine;
 using System;
 
@@ -171,7 +170,7 @@ public class TournamentManager : MSingleton<TournamentManager>
 
     public void ShowResultPopup()
     {
-        var controller = MSingleton<PopupManager>.Instance.CreatePopup<TournamentWinnerPopupData>(PopupType.TournamentWinnerPopup, new TournamentWinnerPopupData());
+        MSingleton<PopupManager>.Instance.CreatePopup<TournamentWinnerPopupData>(PopupType.TournamentWinnerPopup, new TournamentWinnerPopupData());
     }
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BackEnd.Entity;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using BackEnd.Entity;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using QUALARA;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -1,0 +1,34 @@
+// Stand-in for the Chartboost ad SDK (ChartboostSDK), an ad service: it initializes, but no ad is
+// ever cached, loaded or ready, so nothing is shown.
+using System;
+using UnityEngine;
+
+namespace ChartboostSDK
+{
+    public class CBLocation
+    {
+        readonly string name;
+        CBLocation(string name) { this.name = name; }
+        public static readonly CBLocation Default = new CBLocation("Default");
+        public override string ToString() => name;
+    }
+
+    public enum CBImpressionError { Internal = 0, NoAdFound = 6 }
+
+    public class Chartboost : MonoBehaviour
+    {
+        public static event Action<bool> didInitialize;
+        public static event Action<CBLocation> didCacheRewardedVideo, didCloseRewardedVideo, didDismissRewardedVideo;
+        public static event Action<CBLocation, int> didCompleteRewardedVideo;
+        public static event Action<CBLocation, CBImpressionError> didFailToLoadRewardedVideo, didFailToLoadInterstitial;
+        public static event Action<CBLocation> didClickInterstitial, didCloseInterstitial, didDismissInterstitial;
+
+        public static bool isInitialized() => true;
+        public static bool hasInterstitial(CBLocation location) => false;
+        public static bool hasRewardedVideo(CBLocation location) => false;
+        public static void cacheInterstitial(CBLocation location) => didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound);
+        public static void cacheRewardedVideo(CBLocation location) => didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
+        public static void showInterstitial(CBLocation location) => didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound);
+        public static void showRewardedVideo(CBLocation location) => didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
+    }
+}

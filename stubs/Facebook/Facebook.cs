@@ -1,0 +1,72 @@
+// Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service: init calls back, nobody is
+// logged in, a login answers Cancelled, graph calls and invites answer Cancelled.
+// Facebook.MiniJSON is a working JSON parser on Newtonsoft.Json.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+    public enum HttpMethod { GET, POST, DELETE }
+
+    public interface IResult
+    {
+        bool Cancelled { get; }
+        string Error { get; }
+        string RawResult { get; }
+        IDictionary<string, object> ResultDictionary { get; }
+    }
+    public interface ILoginResult : IResult { }
+    public interface IGraphResult : IResult { Texture2D Texture { get; } }
+    public interface IAppInviteResult : IResult { }
+
+    class CancelledResult : ILoginResult, IGraphResult, IAppInviteResult
+    {
+        public bool Cancelled => true;
+        public string Error => null;
+        public string RawResult => "";
+        public IDictionary<string, object> ResultDictionary { get; } = new Dictionary<string, object>();
+        public Texture2D Texture => null;
+    }
+
+    public class AccessToken
+    {
+        public static AccessToken CurrentAccessToken => null;
+        public string TokenString => "";
+    }
+
+    public static class FB
+    {
+        public static bool IsInitialized { get; private set; }
+        public static bool IsLoggedIn => false;
+
+        public static void Init(InitDelegate onInitComplete)
+        {
+            IsInitialized = true;
+            onInitComplete?.Invoke();
+        }
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback) =>
+            callback?.Invoke(new CancelledResult());
+        public static void LogOut() { }
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback) =>
+            callback?.Invoke(new CancelledResult());
+
+        public static class Mobile
+        {
+            public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null) =>
+                callback?.Invoke(new CancelledResult());
+        }
+    }
+}
+
+namespace Facebook.MiniJSON
+{
+    public static class Json
+    {
+        /// <summary>JSON text to dictionaries, lists, strings, longs, doubles and bools.</summary>
+        public static object Deserialize(string json) =>
+            string.IsNullOrEmpty(json) ? null : GameSparks.Core.GSData.Plain(Newtonsoft.Json.Linq.JToken.Parse(json));
+    }
+}
