@@ -36,8 +36,12 @@ namespace UnityEngine
 
         static bool IsSerializableElement(Type t) =>
             t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-            || (!t.IsAbstract && !t.IsInterface && !t.IsGenericTypeDefinition && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
-                && (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null));
+            || (!t.IsAbstract && !t.IsInterface && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false));
+
+        /// <summary>As Unity's serializer: the parameterless constructor when there is one, else no constructor at all.</summary>
+        static object New(Type t) =>
+            t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
         static bool IsPlainSerializableClass(Type t) =>
             t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
@@ -53,7 +57,7 @@ namespace UnityEngine
                 if (v == null)
                 {
                     if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
-                    else if (IsPlainSerializableClass(t) || t.IsGenericType) f.SetValue(target, v = Activator.CreateInstance(t, true));
+                    else if (IsPlainSerializableClass(t) || t.IsGenericType) f.SetValue(target, v = New(t));
                 }
                 if (v != null && IsPlainSerializableClass(t)) FillSerializable(v, depth + 1);
             }
@@ -141,7 +145,7 @@ namespace UnityEngine
             }
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum) return v;
-            object copy = t.IsValueType ? v : Activator.CreateInstance(t, true);
+            object copy = t.IsValueType ? v : New(t);
             CopyFields(v, copy, map);
             return copy;
         }

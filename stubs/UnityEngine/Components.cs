@@ -113,11 +113,18 @@ namespace UnityEngine
         public class StateEvent { public string state; public string message; public float delay; }
 
         [SerializeField] List<StateEvent> events = new List<StateEvent>();
+        /// <summary>The state played when the animator is enabled, as a controller's entry state.</summary>
+        public string defaultState;
         [NonSerialized] public string currentState;
         [NonSerialized] public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         static readonly List<(Animator animator, StateEvent e, float at)> pending = new List<(Animator, StateEvent, float)>();
 
         public bool isInitialized => gameObject.activeInHierarchy;
+
+        void OnEnable()
+        {
+            if (!string.IsNullOrEmpty(defaultState)) Play(defaultState);
+        }
 
         public void AddEvent(string state, string message, float delay = 0f) =>
             events.Add(new StateEvent { state = state, message = message, delay = delay });

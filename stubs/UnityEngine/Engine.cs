@@ -55,6 +55,12 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed);
 
+        /// <summary>The active objects of the scene and of DontDestroyOnLoad, depth first from the roots.</summary>
+        public static IEnumerable<GameObject> ActiveObjects() =>
+            objects.Where(g => !g.destroyed && g.transform.parent == null).ToList().SelectMany(Walk);
+        static IEnumerable<GameObject> Walk(GameObject g) =>
+            g.activeInHierarchy ? new[] { g }.Concat(g.transform.children.ToList().SelectMany(c => Walk(c.gameObject))) : Enumerable.Empty<GameObject>();
+
         internal static void Register(GameObject g)
         {
             if (g.isAsset) return;
