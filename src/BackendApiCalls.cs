@@ -191,10 +191,10 @@ public class BackendApiCalls : MonoBehaviour
                             ClaimSingleUseBonus("bonus_FBLogin", OnFacebookLoginBonusClaimed);
                         }
 
-                        // The "_BEST_PLAYERS" entry is missing for a player with no score yet, so
-                        // GetGSData returns null and this line throws. The fallback of 0 covers
-                        // only a missing _SCORE inside an entry that exists.
-                        int currentTopScore = (int)responseLeaderBoard.BaseData.GetGSData("_BEST_PLAYERS").GetNumber("_SCORE").GetValueOrDefault(0);
+                        // The "_BEST_PLAYERS" entry is missing for a player with no score yet; a
+                        // missing entry, like a missing _SCORE, is a top score of 0.
+                        GSData bestPlayersEntry = responseLeaderBoard.BaseData.GetGSData("_BEST_PLAYERS");
+                        int currentTopScore = bestPlayersEntry == null ? 0 : (int)bestPlayersEntry.GetNumber("_SCORE").GetValueOrDefault(0);
 
                         accountDetailsResponse.currentTopScore = currentTopScore;
                         // -1 means the server sent no backedVersion, which is different from any

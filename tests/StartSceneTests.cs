@@ -27,3 +27,37 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    public class LoginTests : SceneTest
+    {
+        [Fact]
+        public void GuestNamesItselfAndReachesTheMenu()
+        {
+            string screen = Do("wait 2", "press OnButtonDeviceLogIn", "wait 1", "screen");
+            Assert.Contains("popup SetUserNamePopup", screen);
+            // An empty name keeps the popup open.
+            Do("press OnBtnSetName", "wait 1");
+            Assert.Contains("popup SetUserNamePopup", Screen);
+            Do("type NameInput Rex", "press OnBtnSetName", "wait 3");
+            Assert.Equal(1, Engine.CurrentScene);
+            Assert.Contains("PanelInit (InitScreen)", Screen);
+
+            // The next start finds the same device player, named, so no popup comes.
+            game.Begin();
+            Do("wait 2", "press OnButtonDeviceLogIn", "wait 3");
+            Assert.Equal(1, Engine.CurrentScene);
+        }
+
+        [Fact]
+        public void FacebookLoginIsRefusedAndTheLoginPanelComesBack()
+        {
+            Do("wait 2", "press OnButtonLoginWithFacebook", "wait 2");
+            string screen = Screen;
+            Assert.Contains("UiInitPanel_Login (Login)", screen);
+            Assert.DoesNotContain("popup", screen);
+            Assert.Equal(0, Engine.CurrentScene);
+        }
+    }
+}

@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service: init calls back, nobody is
-// logged in, a login answers Cancelled, graph calls and invites answer Cancelled.
+// logged in, a login answers Cancelled (after a second, as a sign-in dialog the player closes),
+// graph calls and invites answer Cancelled. As the SDK's, the answers come on a later frame.
 // Facebook.MiniJSON is a working JSON parser on Newtonsoft.Json.
 using System;
 using System.Collections.Generic;
@@ -45,18 +46,18 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
-            onInitComplete?.Invoke();
+            Engine.Later(() => onInitComplete?.Invoke());
         }
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback) =>
-            callback?.Invoke(new CancelledResult());
+            Engine.Later(() => callback?.Invoke(new CancelledResult()), 1f);
         public static void LogOut() { }
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback) =>
-            callback?.Invoke(new CancelledResult());
+            Engine.Later(() => callback?.Invoke(new CancelledResult()));
 
         public static class Mobile
         {
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null) =>
-                callback?.Invoke(new CancelledResult());
+                Engine.Later(() => callback?.Invoke(new CancelledResult()));
         }
     }
 }

@@ -30,8 +30,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         static readonly List<(int frame, Action action)> later = new List<(int, Action)>();
-        /// <summary>Runs an outside service's callback in the next frame, after Update.</summary>
-        public static void Later(Action a) => later.Add((FrameCount, a));
+        /// <summary>Runs an outside service's callback in a later frame (the next one by default), after Update.</summary>
+        public static void Later(Action a, float seconds = 0f) => later.Add((FrameCount + (int)(seconds * 60), a));
 
         class InvokeEntry { public MonoBehaviour owner; public string method; public float at, rate; }
 

@@ -172,9 +172,24 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>An object or array where a string is expected is skipped, as Unity leaves that field alone.</summary>
+        class SkipMismatch : JsonConverter
+        {
+            public override bool CanConvert(Type t) => t == typeof(string);
+            public override bool CanWrite => false;
+            public override object ReadJson(JsonReader r, Type t, object existing, JsonSerializer s)
+            {
+                if (r.TokenType != JsonToken.StartObject && r.TokenType != JsonToken.StartArray) return r.Value?.ToString();
+                r.Skip();
+                return existing;
+            }
+            public override void WriteJson(JsonWriter w, object v, JsonSerializer s) { }
+        }
+
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
             ContractResolver = new FieldsOnly(),
+            Converters = { new SkipMismatch() },
             Error = (s, e) => e.ErrorContext.Handled = true,
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
