@@ -88,6 +88,9 @@ namespace Start
             var settings = c.Panel<PanelSettings>(UiPanelType.Settings, "Settings");
             t = settings.transform;
             settings.uiManager = c.ui;
+            var title = Ui.Text(t, "Title").gameObject.AddComponent<TranslatedText>();
+            title.labelID = "_SETTINGS";
+            title.autoUpdate = true;
             settings.currentCoinsLabel = Ui.Text(t, "Coins");
             settings.currentTokensLabel = Ui.Text(t, "Tokens");
             Ui.Button(t, settings, "OnButtonSetLanguage", "EN");

@@ -52,7 +52,8 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
         public static string identifier => "com.game.runner";
-        public static string version => "1.0.0";
+        /// <summary>The build's version, "1.0.0"; GAME_VERSION sets another, as an older install.</summary>
+        public static string version => Environment.GetEnvironmentVariable("GAME_VERSION") ?? "1.0.0";
         public static int targetFrameRate { get; set; } = -1;
         public static string persistentDataPath
         {

@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MenuTests : SceneTest
+    {
+        [Fact]
+        public void MenuShowsTheServersValuesAndEachButtonOpensItsPanel()
+        {
+            LoginAsGuest();
+            string menu = Screen;
+            foreach (string value in new[] { "Coins: 2000", "Tokens: 30", "Shields: 3", "TopScore: 0", "DailyBonus: Claim" })
+                Assert.Contains(value, menu);
+            foreach (var (button, panel) in new[] { ("OnButtonSettings", "PanelSettings"), ("OnButtonOthers", "PanelOthers") })
+            {
+                Do("press " + button, "wait 0.5");
+                Assert.Contains(panel, Screen);
+                Do("press OnButtonClose", "wait 0.5");
+                Assert.Contains("PanelInit (InitScreen)", Screen);
+            }
+        }
+
+        [Fact]
+        public void SettingsChangeLanguageOpenSupportAndLeaveForTheStartScene()
+        {
+            LoginAsGuest();
+            string id = GameData.Instance.userProfileData.GSid;
+            Do("press OnButtonSettings", "wait 0.5");
+            Assert.Contains("PlayerId: " + id, Screen);
+            Assert.Contains("[OnButtonFbLogin]", Screen);
+            Assert.DoesNotContain("OnButtonFbLogout", Screen);
+
+            GameObject.FindWithTag("Main").transform.Find("Settings/Title").GetComponent<UnityEngine.UI.Text>().text = "";
+            Do("press OnButtonSetLanguage:EN");
+            Assert.Contains("Title: Settings", Screen);
+            Assert.Equal("EN", PlayerPrefs.GetString("LanguageCode"));
+
+            Do("press OnButtonGoToSupport");
+            Assert.Contains("open url: https://studio.example/contact/", UnityEngine.Debug.History);
+
+            Do("press OnButtonFbLogin", "wait 2");
+            Assert.Equal(0, Engine.CurrentScene);
+            Assert.Equal("", GameData.Instance.userProfileData.GSid);
+            Assert.Contains("(Login)", Screen);
+        }
+
+        [Fact]
+        public void QuitEndsTheProgram()
+        {
+            LoginAsGuest();
+            Do("press OnButtonSettings", "wait 0.5", "press OnButtonQuit");
+            Assert.True(game.Ended);
+        }
+
+        [Fact]
+        public void AnOutdatedClientIsAskedToUpdate()
+        {
+            Environment.SetEnvironmentVariable("GAME_VERSION", "0.9.0");
+            try
+            {
+                Do("wait 2", "press OnButtonDeviceLogIn", "wait 1", "type NameInput Rex", "press OnBtnSetName", "wait 2");
+                Assert.Contains("popup UpdatePopup", Screen);
+                Assert.Equal(0, Engine.CurrentScene);
+                Do("press OnBtnUpdate");
+                Assert.True(game.Ended);
+                Assert.Contains(UnityEngine.Debug.History, l => l.StartsWith("open url: market://"));
+            }
+            finally { Environment.SetEnvironmentVariable("GAME_VERSION", null); }
+        }
+    }
+}
