@@ -65,14 +65,16 @@ namespace UnityEngine
         {
             if (g.isAsset) return;
             objects.Add(g);
-            foreach (var c in g.components) if (!components.Contains(c)) components.Add(c);
+            g.registered = true;
+            foreach (var c in g.components) if (!c.registered) { c.registered = true; components.Add(c); }
             if (pendingAwake != null) pendingAwake.AddRange(g.components);
             foreach (Transform child in g.transform.children) Register(child.gameObject);
         }
 
         internal static void ComponentAdded(Component c)
         {
-            if (c.gameObject.isAsset || !objects.Contains(c.gameObject)) return;
+            if (!c.gameObject.registered) return;
+            c.registered = true;
             components.Add(c);
             if (pendingAwake != null) pendingAwake.Add(c);
             else if (c.gameObject.activeInHierarchy) Wake(c);

@@ -64,7 +64,7 @@ namespace UnityEngine
         [NonSerialized] internal Transform m_Transform;
         [NonSerialized] internal bool activeSelfValue = true;
         [NonSerialized] internal bool isAsset;
-        [NonSerialized] internal bool dontDestroy;
+        [NonSerialized] internal bool dontDestroy, registered;
         public string tag = "Untagged";
         public int layer;
 
@@ -134,7 +134,7 @@ namespace UnityEngine
     public class Component : Object
     {
         [NonSerialized] internal GameObject gameObjectRef;
-        [NonSerialized] internal bool awoken, started, enabledState, becameVisible;
+        [NonSerialized] internal bool awoken, started, enabledState, becameVisible, registered;
 
         public GameObject gameObject => gameObjectRef;
         public Transform transform => gameObjectRef.m_Transform;
