@@ -23,8 +23,8 @@ public class SkinManagement
     }
     /// <summary>
     /// An unowned id falls back to the default skin. With no default skin, the method returns and
-    /// currentSkinID and the saved choice stay as they were. The change message fires only when the
-    /// id actually changes, but the choice is saved every time.
+    /// currentSkinID and the saved choice stay as they were. The change message and the server's
+    /// copy follow only when the id actually changes, but the choice is saved every time.
     /// </summary>
     public void SelectSkin(string skinID)
     {
@@ -45,7 +45,10 @@ public class SkinManagement
             currentSkinID = skin.ShortCodeString;
         }
         if (prevSkineID != currentSkinID)
+        {
             QuickCall<OnSkinChanged>.Invoke(new OnSkinChanged());
+            BackendController.SaveSelectedSkin(currentSkinID, null);
+        }
         PlayerPrefs.SetString("Skin", currentSkinID);
     }
 

@@ -37,7 +37,7 @@ namespace Start
             switch (words[0])
             {
                 case "screen": return Screen();
-                case "press": return Press(arg);
+                case "press": return Press(arg, words.Length > 2 && int.TryParse(words[2], out int nth) ? nth : 1);
                 case "type": return Type(arg, words.Length > 2 ? words[2] : "");
                 case "swipe": return Swipe(arg);
                 case "tap": Gesture(Vector2.zero); return "";
@@ -115,12 +115,14 @@ namespace Start
             return true;
         }
 
-        static T Find<T>(string name) where T : Selectable =>
-            Views().Reverse().SelectMany(v => Contents(v.transform)).OfType<T>().FirstOrDefault(s => s.name == name && Clickable(s));
+        /// <summary>The nth (from 1) active, interactable one named so, popups first.</summary>
+        static T Find<T>(string name, int nth = 1) where T : Selectable =>
+            Views().Reverse().SelectMany(v => Contents(v.transform)).OfType<T>().Where(s => s.name == name && Clickable(s)).ElementAtOrDefault(nth - 1);
 
-        public string Press(string name)
+        /// <summary>Clicks the nth button of that name (rows of a list share their buttons' names).</summary>
+        public string Press(string name, int nth = 1)
         {
-            var button = Find<Button>(name);
+            var button = Find<Button>(name, nth);
             if (button == null) return "no active button " + name;
             button.onClick.Invoke();
             return "";

@@ -472,10 +472,12 @@ namespace GameSparks.Core
     }
 }
 
-/// <summary>The GameSparks object of the start scene: raises availability, delivers answers.</summary>
+/// <summary>The GameSparks object of the start scene, kept across scenes: raises availability, delivers answers.</summary>
 public class GameSparksUnity : MonoBehaviour
 {
     bool announced;
+
+    void Awake() => DontDestroyOnLoad(gameObject);
 
     void Update()
     {
