@@ -98,7 +98,7 @@ namespace Start
         static IEnumerable<Component> Contents(Transform t)
         {
             foreach (var c in t.gameObject.GetComponents<Component>())
-                if (c is Text || c is InputField || c is Button || c is TextMesh) yield return c;
+                if ((c is Text || c is InputField || c is Button || c is TextMesh) && !(c is Behaviour b && !b.enabled)) yield return c;
             foreach (Transform child in t)
                 if (child.gameObject.activeSelf && !IsView(child.gameObject))
                     foreach (var c in Contents(child)) yield return c;
