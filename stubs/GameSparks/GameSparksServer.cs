@@ -42,6 +42,7 @@ namespace GameSparks.Core
             answers.Clear();
             state = null;
             current = null;
+            ClockShift = TimeSpan.Zero;
         }
 
         // ---- state ----
@@ -76,8 +77,11 @@ namespace GameSparks.Core
         static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(S, Formatting.Indented));
 
         static string NewId() => Guid.NewGuid().ToString("N").Substring(0, 24);
-        static string Now => DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'");
-        static long NowSeconds => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        /// <summary>Moves the server's clock, so a test can let a tournament end; Reset puts it back.</summary>
+        public static TimeSpan ClockShift;
+        static DateTime UtcNow => DateTime.UtcNow + ClockShift;
+        static string Now => UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'");
+        static long NowSeconds => new DateTimeOffset(UtcNow).ToUnixTimeSeconds();
 
         // ---- requests ----
 
@@ -315,7 +319,7 @@ namespace GameSparks.Core
                     return box;
                 case "_CHECK_DAILY_BONUS":
                     bool claim = Num("AUTO_CLAIM") == 1 && DailyBonusWait(me) == 0;
-                    if (claim) me.lastDailyBonus = DateTime.UtcNow;
+                    if (claim) me.lastDailyBonus = UtcNow;
                     return Ok(new JObject { ["timeToGetNextBonus"] = DailyBonusWait(me), ["claimed"] = claim ? 1 : 0 });
                 case "_GET_CURRENT_TOURNAMENT":
                 case "_GET_LAST_FINISHED_TOURNAMENT":
@@ -408,7 +412,7 @@ namespace GameSparks.Core
         {
             if (me.lastDailyBonus == null) return 0;
             var due = me.lastDailyBonus.Value.AddSeconds((long)Catalog["dailyBonusPeriodSeconds"]);
-            return Math.Max(0, (long)(due - DateTime.UtcNow).TotalMilliseconds);
+            return Math.Max(0, (long)(due - UtcNow).TotalMilliseconds);
         }
 
         // Tournaments run back to back: period k of a tournament lasts from k*periodSeconds to
