@@ -37,6 +37,8 @@ namespace Start
             Ui.Add<BackendController>("BackendController", root.transform);
             Ui.Add<FacebookHelper>("FacebookHelper", root.transform);
             Ui.Add<DailyBonusCounter>("DailyBonusCounter", root.transform);
+            // Kept with the others: its store connection is static and answers the first instance.
+            Ui.Add<IAPManager>("IAPManager", root.transform);
             var popups = Ui.Add<PopupManager>("PopupManager", root.transform);
             Popups.Fill(popups);
         }

@@ -23,6 +23,8 @@ namespace Start
         {
             Engine.Reset();
             GameSparksServer.Reset();
+            // A new start of the app: the store connection that IAPManager keeps in a static is gone.
+            typeof(IAPManager).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Assets.Register();
             Engine.SceneBuilders[0] = Scene0.Build;
             Engine.SceneBuilders[1] = Scene1.Build;
@@ -67,7 +69,7 @@ namespace Start
         static bool IsPopup(GameObject g)
         {
             var parent = g.transform.parent;
-            return g.GetComponent<BasePopup>() != null || parent != null && parent.gameObject.tag == "PopupContainer";
+            return g.GetComponent<BasePopup>() != null || parent != null && (parent.gameObject.tag == "PopupContainer" || parent.GetComponent<SyreToBanner>() != null);
         }
 
         static IEnumerable<GameObject> Views()
@@ -81,7 +83,7 @@ namespace Start
             var sb = new StringBuilder();
             foreach (var view in Views())
             {
-                var kind = view.GetComponent<MBaseView>() ?? (Component)view.GetComponent<BasePopup>() ?? view.GetComponents<MonoBehaviour>().FirstOrDefault();
+                var kind = view.GetComponent<MBaseView>() ?? (Component)view.GetComponent<BasePopup>() ?? view.GetComponents<MonoBehaviour>().FirstOrDefault() ?? view.transform.parent?.GetComponent<SyreToBanner>();
                 sb.AppendLine((IsPopup(view) ? "popup " : "") + (kind != null ? kind.GetType().Name : "") + " (" + view.name + ")");
                 foreach (var c in Contents(view.transform))
                 {

@@ -24,8 +24,9 @@ namespace ChartboostSDK
         public static event Action<CBLocation> didClickInterstitial, didCloseInterstitial, didDismissInterstitial;
 
         public static bool isInitialized() => true;
-        public static bool hasInterstitial(CBLocation location) => false;
-        public static bool hasRewardedVideo(CBLocation location) => false;
+        public static bool hasInterstitial(CBLocation location) => NoAd("interstitial");
+        public static bool hasRewardedVideo(CBLocation location) => NoAd("rewarded video");
+        static bool NoAd(string kind) { Debug.Log("ads: no " + kind + " ready"); return false; }
         public static void cacheInterstitial(CBLocation location) => didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound);
         public static void cacheRewardedVideo(CBLocation location) => didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
         public static void showInterstitial(CBLocation location) => didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound);

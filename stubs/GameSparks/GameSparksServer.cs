@@ -472,10 +472,13 @@ namespace GameSparks.Core
     }
 }
 
-/// <summary>The GameSparks object of the start scene: raises availability, delivers answers.</summary>
+/// <summary>The GameSparks object of the start scene: raises availability, delivers answers; it
+/// is kept across scene loads, as the SDK keeps it.</summary>
 public class GameSparksUnity : MonoBehaviour
 {
     bool announced;
+
+    void Awake() => DontDestroyOnLoad(gameObject);
 
     void Update()
     {

@@ -56,16 +56,20 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool isPlaying { get; private set; }
-        /// <summary>Plays are logged ("sound: clip"), as the only trace of sound here.</summary>
+        bool playing;
+        float endsAt;
+        /// <summary>A blank clip lasts one second of real time, unless it loops.</summary>
+        public bool isPlaying => playing && (loop || Time.realtimeSinceStartup < endsAt);
+        /// <summary>Plays are logged ("sound: clip on object"), as the only trace of sound here.</summary>
         public void Play()
         {
-            isPlaying = gameObject.activeInHierarchy && enabled;
-            if (isPlaying && !AudioListener.pause) Debug.Log("sound: " + (clip != null ? clip.name : "(no clip)") + " on " + name);
+            playing = gameObject.activeInHierarchy && enabled;
+            endsAt = Time.realtimeSinceStartup + 1f;
+            if (playing && !AudioListener.pause) Debug.Log("sound: " + (clip != null ? clip.name : "(no clip)") + " on " + name);
         }
         public void Play(ulong delay) => Play();
-        public void Pause() => isPlaying = false;
-        public void Stop() => isPlaying = false;
+        public void Pause() => playing = false;
+        public void Stop() => playing = false;
     }
 
     public class ParticleSystem : Component
