@@ -13,7 +13,8 @@ namespace Tests
             string menu = Screen;
             foreach (string value in new[] { "Coins: 2000", "Tokens: 30", "Shields: 3", "TopScore: 0", "DailyBonus: Claim" })
                 Assert.Contains(value, menu);
-            foreach (var (button, panel) in new[] { ("OnButtonSettings", "PanelSettings"), ("OnButtonOthers", "PanelOthers") })
+            foreach (var (button, panel) in new[] { ("OnButtonSettings", "PanelSettings"), ("OnButtonOthers", "PanelOthers"),
+                ("OnButtonSkins", "PanelSkins"), ("OnButtonLeaderboard", "PanelLeaderboard"), ("OnButtonOpenShop", "PanelShop") })
             {
                 Do("press " + button, "wait 0.5");
                 Assert.Contains(panel, Screen);
