@@ -15,6 +15,7 @@ namespace Start
             Resources.Register("RexFont", new Font { name = "RexFont" });
             Resources.Register("SyreTo", Ui.Prefab(SyreTo));
             Resources.Register("SyreTo/promo", Ui.Sprite("promo"));
+            Scene1.RegisterRunAssets();
         }
 
         /// <summary>The promo banner: the manager, its settings and progress, and the banner view.</summary>

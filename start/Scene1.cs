@@ -18,6 +18,7 @@ namespace Start
             public GameObject main, canvas, player, camera;
             public Transform panels;
             public UiManager ui;
+            public LabController lab;
             public readonly Dictionary<UiPanelType, MBaseView> views = new Dictionary<UiPanelType, MBaseView>();
             public T Panel<T>(UiPanelType type, string name) where T : MView<UiPanelType>
             {
@@ -70,6 +71,7 @@ namespace Start
             var menu = c.Panel<PanelInit>(UiPanelType.InitScreen, "InitScreen");
             var t = menu.transform;
             menu.uiManager = c.ui;
+            menu.labController = c.lab;
             menu.highScoreLabel = Ui.Add<TextMesh>("TopScore", t);
             menu.totalCoinsLabel = Ui.Text(t, "Coins");
             menu.tokensCoinsLabel = Ui.Text(t, "Tokens");

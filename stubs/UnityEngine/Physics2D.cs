@@ -14,6 +14,8 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
+        void Awake() => Physics2D.Add(this);
+
         internal Vector2 Center
         {
             get { Vector3 s = transform.lossyScale; Vector3 p = transform.position; return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y); }
@@ -48,6 +50,8 @@ namespace UnityEngine
         public bool simulated = true;
         [NonSerialized] internal Vector2 force;
 
+        void Awake() => Physics2D.Add(this);
+
         public Vector2 position
         {
             get => transform.position;
@@ -64,9 +68,18 @@ namespace UnityEngine
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        // The colliders and bodies of the scene, registered when they wake (as Unity does when
+        // their object is first activated).
+        static readonly List<Component> bodies = new List<Component>();
+        internal static void Add(Component c) => bodies.Add(c);
 
-        static List<Collider2D> Colliders() =>
-            Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.Live).ToList();
+        static List<T> Live<T>() where T : Component
+        {
+            bodies.RemoveAll(b => b.destroyed);
+            return bodies.OfType<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
+        }
+
+        static List<Collider2D> Colliders() => Live<Collider2D>().Where(c => c.Live).ToList();
 
         internal static bool Overlap(Collider2D a, Collider2D b, out Vector2 push)
         {
@@ -100,14 +113,16 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var all = Colliders();
-            foreach (var rb in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            var body = all.ToDictionary(c => c, c => c.attachedRigidbody);
+            var statics = all.Where(c => !c.isTrigger && body[c] == null).ToList();
+            foreach (var rb in Live<Rigidbody2D>())
             {
                 if (!rb.simulated || rb.isKinematic) { rb.force = Vector2.zero; continue; }
                 rb.velocity += rb.force * (dt / rb.mass) + gravity * (rb.gravityScale * dt);
                 rb.force = Vector2.zero;
                 rb.position += rb.velocity * dt;
-                var own = all.Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToList();
-                foreach (var other in all.Where(c => !c.isTrigger && c.attachedRigidbody == null))
+                var own = all.Where(c => !c.isTrigger && body[c] == rb).ToList();
+                foreach (var other in statics)
                     foreach (var mine in own)
                         if (Overlap(mine, other, out Vector2 push))
                         {
@@ -118,11 +133,11 @@ namespace UnityEngine
             }
 
             var now = new HashSet<(Collider2D, Collider2D)>();
-            var moving = all.Where(c => c.attachedRigidbody != null).ToList();
+            var moving = all.Where(c => body[c] != null).ToList();
             foreach (var a in moving)
                 foreach (var b in all)
                 {
-                    if (a == b || (!a.isTrigger && !b.isTrigger) || a.attachedRigidbody == b.attachedRigidbody) continue;
+                    if (a == b || (!a.isTrigger && !b.isTrigger) || body[a] == body[b]) continue;
                     var key = a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
                     if (now.Contains(key) || !Overlap(a, b, out _)) continue;
                     now.Add(key);
@@ -154,6 +169,10 @@ namespace UnityEngine
             return Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Overlap(circle, c, out _)).ToArray();
         }
 
-        internal static void Clear() => touching.Clear();
+        internal static void Clear()
+        {
+            touching.Clear();
+            bodies.Clear();
+        }
     }
 }
