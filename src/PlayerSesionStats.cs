@@ -226,7 +226,7 @@ public class PlayerSesionStats : MonoBehaviour , IPlayerMovementUpdate
         if (secondTry)
         {
             int numberOfOptions = System.Enum.GetNames(typeof(SinglePowerupType)).Length;
-            adittionalChanceForSecondTry = (100 - balance.chanceToGetMagent + balance.chanceToGet2xScore) / numberOfOptions;
+            adittionalChanceForSecondTry = (100 - (balance.chanceToGetMagent + balance.chanceToGet2xScore)) / numberOfOptions;
         }
 
         if (randomValue < balance.chanceToGetMagent + adittionalChanceForSecondTry)

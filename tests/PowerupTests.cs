@@ -1,0 +1,201 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    public class PowerupTests : RunTest
+    {
+        static PanelInGame Hud => Find<UiManager>().GetPanel<PanelInGame>(UiPanelType.InGame);
+        static int Score => int.Parse(Hud.scoreLabel.text);
+        static float MagnetRadius => Find<PowerupMagnet>().GetComponent<CircleCollider2D>().radius;
+
+        [Fact]
+        public void PickUpsChangeTheScoreTheCoinsAndTheActivePowerUp()
+        {
+            StartRun();
+            var level = Find<DynamicsManager>();
+            Do("wait 2");
+            Put(level.GetDynamicPrefab(PlaceHolderType.Coin), 3);
+            Assert.Equal(1, Number(Do("wait 0.5", "screen"), "Coins"));
+            Assert.True(Logged("sound: coin_1"));
+
+            Put(level.randomBoosters[1], 3);
+            Assert.Contains("Label: Magnet on", Do("wait 0.5", "screen"));
+            Assert.Equal(3.5f, MagnetRadius);
+            Put(level.GetDynamicPrefab(PlaceHolderType.Coin), 4, 3.5f);
+            Assert.Equal(2, Number(Do("wait 0.5", "screen"), "Coins"));
+
+            Put(level.randomBoosters[2], 3);
+            Assert.Contains("Label: Double score on", Do("wait 0.5", "screen"));
+            // Meat scores 2, doubled, on top of the doubled distance.
+            int score = Score, x = (int)X;
+            Find<PullManager>().CreatePulledObject(PullType.RandomMeat, new Vector3(X + 3, 0.5f, 0));
+            Do("wait 0.5");
+            Assert.Equal(score + 2 * ((int)X - x) + 4, Score);
+
+            foreach (float ahead in new[] { 3f, 4.5f, 6f }) Put(level.rageModeCollectables[0], ahead);
+            Assert.Contains("InfoText: Laser", Do("wait 1", "screen"));
+            var laser = Find<PowerupLaser>();
+            Assert.True(laser.isActivated && laser.laserObject.gameObject.activeSelf);
+
+            // The magnet's time at level 0 is over.
+            Assert.DoesNotContain("Magnet on", Do("wait 3", "screen"));
+            Assert.Equal(1.3f, MagnetRadius);
+            Put(level.randomBoosters[0], 3);
+            Assert.Matches("InfoText: (Magnet|Double score|Mystery box)", Do("wait 0.5", "screen"));
+            Do("wait 2");
+            Assert.False(laser.isActivated || laser.laserObject.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AbilityButtonSpendsAChargeRunsTheSkinsAbilityAndTheGrabberTakesOneHit()
+        {
+            StartRun();
+            var level = Find<DynamicsManager>();
+            Assert.Contains("AbilityCharges: 3", Do("wait 2", "screen"));
+            Assert.Contains("AbilityCharges: 2", Do("press OnButtonActivateAbility", "wait 0.1", "screen"));
+            Assert.Equal(2, GameData.Instance.Shields);
+            var server = JObject.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "gamesparks.json")));
+            Assert.Equal(2, (int)server.SelectToken("players.*.goods._SHIELD"));
+            Assert.Equal(2, Player.GetComponentsInChildren<GraberTrigger>().Length);
+
+            Assert.Contains("InfoLabel: can't be activated", Do("press OnButtonActivateAbility", "wait 0.1", "screen"));
+            Assert.Contains("AbilityCharges: 2", Screen);
+
+            Put(level.GetDynamicPrefab(PlaceHolderType.Laser_A), 3, 0);
+            Do("wait 2");
+            Assert.True(Logged("DEACTIVATE SHIELD"));
+            Assert.Empty(Player.GetComponentsInChildren<GraberTrigger>());
+            Assert.DoesNotContain("RevivePopup", Screen);
+            Put(level.GetDynamicPrefab(PlaceHolderType.Laser_A), 3, 0);
+            Assert.Contains("RevivePopup", Do("wait 2", "screen"));
+        }
+
+        [Fact]
+        public void TheQualityProfileFollowsTheDevicesMemory()
+        {
+            foreach (var (memory, profile) in new[] { ("512", QualityProfile.Low), ("3000", QualityProfile.High) })
+            {
+                Environment.SetEnvironmentVariable("GAME_MEMORY_MB", memory);
+                try { game.Begin(); StartRun(); }
+                finally { Environment.SetEnvironmentVariable("GAME_MEMORY_MB", null); }
+                Assert.Equal(profile, DeviceData.Instance.currentQualityProfile);
+                Assert.All(Find<PullManager>().pullers, p => Assert.Equal(p.type + "_" + profile + "(Clone)", p.puller.availableObjects[0].name));
+                Do("wait 2");
+                Assert.Equal(profile == QualityProfile.High, Engine.ActiveObjects().Any(g => g.name == "Birds"));
+            }
+        }
+
+        [Fact]
+        public void KeysQWAndEAddLaserRoboRexAndRocketParts()
+        {
+            StartRun();
+            var laser = Find<PowerupLaser>();
+            Assert.Contains("InfoText: 2/3", Do("wait 2", "key Q", "key Q", "screen"));
+            Assert.False(laser.isActivated);
+            Do("key Q");
+            Assert.True(laser.isActivated && laser.laserObject.gameObject.activeSelf);
+            Do("wait 5.5");
+            Assert.False(laser.isActivated);
+
+            var robo = Find<PowerupRoboRex>();
+            Do("key W", "key W", "key W");
+            Assert.True(robo.roboObject.activeSelf);
+            Do("key E", "key E", "key E", "wait 0.5");
+            Assert.True(Y > 2, "the rocket flies");
+            Do("wait 5.5");
+            Assert.False(robo.roboObject.activeSelf);
+            Assert.Equal(0, Y, 1);
+        }
+    }
+
+    public class PowerupRuleTests : RunTest
+    {
+        [Fact]
+        public void TheUpgradeLevelSetsTheDuration()
+        {
+            PlayerPrefs.SetInt("isTutorial2Done", 1);
+            LoginAsGuest();
+            GameData.Instance.playerInventory.items.AddRange(new[] { 1, 2, 3 }.Select(i => new PlayerInventory.PlayerInventoryItem("_LASER_" + i, 1)));
+            BreakGlass();
+            var laser = Find<PowerupLaser>();
+            Do("wait 1", "key Q", "key Q", "key Q", "wait 15.5");
+            Assert.True(laser.isActivated);
+            Do("wait 1");
+            Assert.False(laser.isActivated);
+            Assert.Equal(16f, ConstData.POWERUP_UPGRADE_DURATIONS[3]);
+        }
+
+        [Fact]
+        public void RandomBoostsGiveBoxesUpToTheCapThenSplitBetweenMagnetAndDoubleScore()
+        {
+            StartRun();
+            var balance = GameData.Instance.currentBalance;
+            var magnet = Find<PowerupMagnet>();
+            var twice = Find<PoweupDoubleScore>();
+            balance.chanceToGetMagent = balance.chanceToGet2xScore = 0;
+            Stats.OnRandomBoostCollected();
+            Assert.Contains("InfoText: Mystery box", Do("wait 0.1", "screen"));
+            Stats.OnRandomBoostCollected();
+            Assert.False(magnet.isActivated || twice.isActivated);
+            // Past the cap of two boxes, the boost tries again for a power-up.
+            Stats.OnRandomBoostCollected();
+            Assert.True(magnet.isActivated);
+            Assert.Equal(2, GamePlayController.Instance.GetAndSaveSesionResult().mysteryBoxesToClaim);
+
+            // The box's share of the retry is split over the two power-ups.
+            balance.chanceToGetMagent = balance.chanceToGet2xScore = 45;
+            int magnets = 0, doubles = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                magnet.Deactivate();
+                twice.Deactivate();
+                Stats.OnRandomBoostCollected(true);
+                magnets += magnet.isActivated ? 1 : 0;
+                doubles += twice.isActivated ? 1 : 0;
+            }
+            Assert.Equal(40, magnets + doubles);
+            Assert.InRange(doubles, 10, 30);
+        }
+
+        [Fact]
+        public void RagePartsCountToThreeStartOverAndAreClearedOnReload()
+        {
+            StartRun();
+            Assert.Contains("InfoText: 2/3", Do("wait 1", "key W", "key W", "screen"));
+            Do("press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            BreakGlass();
+            Do("wait 1");
+            var robo = Find<PowerupRoboRex>();
+            Assert.Contains("InfoText: 1/3", Do("key W", "screen"));
+            Assert.False(robo.isActivated);
+            Do("key W", "key W");
+            Assert.True(robo.isActivated);
+            Assert.Contains("InfoText: 1/3", Do("key W", "screen"));
+            Assert.True(robo.isActivated);
+        }
+
+        [Fact]
+        public void AnAbilityRefusesUntilItsDurationAndCooldownEndAndWithoutCharges()
+        {
+            StartRun();
+            var grabber = Find<AbilityEquipGrabber>();
+            Do("wait 1", "press OnButtonActivateAbility");
+            Assert.False(grabber.CanBeActivated());
+            Do("wait 14.8");
+            Assert.False(grabber.CanBeActivated());
+            Do("wait 0.3");
+            Assert.True(grabber.CanBeActivated());
+
+            GameData.Instance.playerInventory.items.Single(i => i.shortCode == "_SHIELD").quantity = 0;
+            Find<PanelInGame>().OnButtonActivateAbility();
+            Assert.Contains("InfoLabel: No Action Points!", Do("wait 0.1", "screen"));
+            Assert.True(grabber.CanBeActivated());
+        }
+    }
+}
