@@ -87,6 +87,9 @@ namespace Tests
                 Assert.Equal(profile, DeviceData.Instance.currentQualityProfile);
                 Assert.All(Find<PullManager>().pullers, p => Assert.Equal(p.type + "_" + profile + "(Clone)", p.puller.availableObjects[0].name));
                 Do("wait 2");
+                var smoke = Find<PullManager>().pullers.Single(p => p.type == PullType.SmokeFx).puller.availableObjects[0].GetComponent<ParticleSystem>();
+                var bursts = (ParticleSystem.Burst[])typeof(ParticleSystem).GetField("bursts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(smoke);
+                Assert.Equal(profile == QualityProfile.High ? 20 : 4, bursts.Single().maxCount);
                 Assert.Equal(profile == QualityProfile.High, Engine.ActiveObjects().Any(g => g.name == "Birds"));
             }
         }

@@ -23,6 +23,9 @@ namespace Tests
             BreakGlass();
         }
 
+        /// <summary>Without boosts the run wins no mystery box, whose popup game over would open first.</summary>
+        protected static void NoMysteryBoxes() => GameData.Instance.currentBalance.chanceToGetRandomBoost = 0;
+
         protected void BreakGlass() => Do("press OnClickOnGlass", "press OnClickOnGlass", "press OnClickOnGlass");
 
         /// <summary>Runs until the screen shows the text, and returns the screen.</summary>
@@ -67,6 +70,7 @@ namespace Tests
         public void ReviveWithTokensGoesOnAndCostsDoubleTheNextTime()
         {
             StartRun();
+            NoMysteryBoxes();
             string screen = WaitFor("popup RevivePopup");
             Assert.Contains("Tokens: You have 30 tokens", screen);
             Assert.Contains("Cost: 1", screen);
@@ -92,6 +96,7 @@ namespace Tests
         public void GameOverShowsTheRunAndTheServerTotalsThenTheMenuFollows()
         {
             StartRun();
+            NoMysteryBoxes();
             WaitFor("popup RevivePopup");
             string screen = Do("wait 6", "screen");
             Assert.Contains("PanelGameOver (GameOver)", screen);
