@@ -44,7 +44,7 @@ namespace Start
             return g;
         }
 
-        static GameObject Inactive(GameObject g)
+        internal static GameObject Inactive(GameObject g)
         {
             g.SetActive(false);
             return g;
@@ -56,7 +56,6 @@ namespace Start
         {
             var p = BuildPlayer(c);
             var t = p.transform;
-            var body = t.Find("Player");
             var inGame = p.GetComponent<StateInGame>();
             var anim = p.GetComponent<PlayerAnimationController>();
             var stats = c.main.GetComponent<PlayerSesionStats>();
@@ -406,7 +405,7 @@ namespace Start
             Ui.Text(p.popupBody.transform, "Title", "Paused");
             Ui.Button(p.popupBody.transform, p, "OnResumeBtnClicked");
             Ui.Button(p.popupBody.transform, p, "OnButtonGoToMenuClicked");
-            p.counterObject = Inactive(Ui.Obj("Counter", p.transform));
+            p.counterObject = Scene1.Inactive(Ui.Obj("Counter", p.transform));
             p.counterLabel = Ui.Text(p.counterObject.transform, "Count");
             return p;
         }
@@ -418,12 +417,6 @@ namespace Start
             foreach (var method in new[] { "OnBtnRate", "OnButtonLater", "OnBtnClose" })
                 Ui.Button(p.transform, p, method);
             return p;
-        }
-
-        static GameObject Inactive(GameObject g)
-        {
-            g.SetActive(false);
-            return g;
         }
     }
 }
