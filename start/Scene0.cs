@@ -24,7 +24,6 @@ namespace Start
             Persistent();
 
             Ui.Obj("RemoteVariables").AddComponent<RemoteVariables>();
-            Ui.Obj("GameSparks").AddComponent<GameSparksUnity>();
         }
 
         /// <summary>The root kept across scenes and its children, which GameData keeps with it.</summary>
@@ -39,6 +38,8 @@ namespace Start
             Ui.Add<DailyBonusCounter>("DailyBonusCounter", root.transform);
             var popups = Ui.Add<PopupManager>("PopupManager", root.transform);
             Popups.Fill(popups);
+            // The server's answers are delivered in every scene.
+            Ui.Add<GameSparksUnity>("GameSparks", root.transform);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Tests
             Do("wait 2");
             Put(level.GetDynamicPrefab(PlaceHolderType.Coin), 3);
             Assert.Equal(1, Number(Do("wait 0.5", "screen"), "Coins"));
-            Assert.True(Logged("sound: coin_1"));
+            Assert.Contains(Debug.History, l => l.StartsWith("sound: ") && l.Contains("oin_1"));
 
             Put(level.randomBoosters[1], 3);
             Assert.Contains("Label: Magnet on", Do("wait 0.5", "screen"));

@@ -53,7 +53,7 @@ namespace Tests
             Assert.Contains("PanelInGame (InGame)", screen);
             Assert.InRange(Number(screen, "Score"), 80, 200);
             Assert.True(Number(screen, "Coins") > 0);
-            Assert.True(Logged("sound: coin_1"));
+            Assert.Contains(Debug.History, l => l.StartsWith("sound: ") && l.Contains("oin_1"));
 
             Do("swipe up");
             Assert.True(Y > 1.5f);

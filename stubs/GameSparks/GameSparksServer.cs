@@ -472,21 +472,10 @@ namespace GameSparks.Core
     }
 }
 
-/// <summary>
-/// The GameSparks object of the start scene: raises availability, delivers answers. As the SDK's
-/// object, it is kept across scenes (one instance), so answers reach the game scene too.
-/// </summary>
+/// <summary>The GameSparks object of the start scene: raises availability, delivers answers.</summary>
 public class GameSparksUnity : MonoBehaviour
 {
-    static GameSparksUnity instance;
     bool announced;
-
-    void Awake()
-    {
-        if (instance != null) { Destroy(gameObject); return; }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
 
     void Update()
     {
