@@ -17,6 +17,7 @@ namespace Start
             Resources.Register("SyreTo", Ui.Prefab(SyreTo));
             Resources.Register("SyreTo/promo", Ui.Sprite("promo"));
             Resources.Register("Prefabs/SoundManager", Ui.Prefab(Sounds));
+            Scene1.RegisterRunAssets();
         }
 
         /// <summary>The promo banner: the manager, its settings and progress, and the banner view.</summary>
