@@ -72,3 +72,24 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    public class RateUsTests : SceneTest
+    {
+        [Fact]
+        public void TheTwentiethRestartAsksForARatingOnce()
+        {
+            LoginAsGuest();
+            PlayerPrefs.SetInt("RateUsCounter", 19);
+            GamePlayController.Instance.RestartGame();
+            Assert.DoesNotContain("popup RateUsPopup", Do("wait 1", "screen"));
+            GamePlayController.Instance.RestartGame();
+            Assert.Contains("popup RateUsPopup", Do("wait 1", "screen"));
+            Do("press OnBtnRate");
+            Assert.Contains(UnityEngine.Debug.History, l => l.StartsWith("open url: market://"));
+            GamePlayController.Instance.RestartGame();
+            Assert.DoesNotContain("popup RateUsPopup", Do("wait 1", "screen"));
+        }
+    }
+}

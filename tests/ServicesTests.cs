@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -13,16 +12,14 @@ namespace Tests
         {
             LoginAsGuest();
             Assert.DoesNotContain("OnBtnPlayRewardedVideo", Screen);
-            // A restart (GamePlayController.RestartGame) sends ReloadGameMessage; the run is built on
-            // its own branch, so here it reaches AdsManager's listener alone.
-            typeof(AdsManager).GetMethod("OnReloadGame", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(AdsManager.Instance, new object[] { new ReloadGameMessage() });
+            // As the game-over panel's back-to-menu button restarts.
+            GamePlayController.Instance.RestartGame();
             string screen = Do("press OnButtonOthers", "wait 1", "press OnButtonClose", "wait 1", "screen");
             Assert.True(Logged("ads: no rewarded video ready"));
             Assert.True(Logged("ads: no interstitial ready"));
             Assert.Contains("PanelInit (InitScreen)", screen);
             Assert.DoesNotContain("OnBtnPlayRewardedVideo", screen);
-            Assert.DoesNotContain("popup", screen);
+            Assert.DoesNotContain("WaitingScreen", screen);
         }
 
         /// <summary>The in-game panel counts a menu opening each time it shows, then the menu comes back.</summary>

@@ -13,39 +13,7 @@ namespace Tests
     /// <summary>The shop (J12), the skins (J13), the daily bonus (J16) and the rules they rest on.</summary>
     public class ShopTests : SceneTest
     {
-        public ShopTests() => Prepare();
-
         static GameData Data => GameData.Instance;
-
-        /// <summary>
-        /// The parts that other parts of the start build, in their plainest form, where they are
-        /// missing: the sound manager and the skins with their avatars.
-        /// </summary>
-        static void Prepare()
-        {
-            if (Resources.Load("Prefabs/SoundManager") == null)
-                Resources.Register("Prefabs/SoundManager", Ui.Prefab(() =>
-                {
-                    var m = new GameObject("SoundManager").AddComponent<SoundManager>();
-                    m.rexVoice = m.gameObject.AddComponent<SfxVoice>();
-                    m.rexVoice.source = m.gameObject.AddComponent<AudioSource>();
-                    return m.gameObject;
-                }));
-            if (Data.skinManagement.skinData.Count > 0) return;
-            foreach (SkinCode code in Enum.GetValues(typeof(SkinCode)))
-                Data.skinManagement.skinData.Add(new Skin
-                {
-                    shortCode = code,
-                    type = code == SkinCode._SKIN_DEFAULT ? SkinType.Default : code == SkinCode._SKIN_WINNER ? SkinType.Special : SkinType.VirtualGoods,
-                    prefab = Ui.Prefab(() =>
-                    {
-                        var a = new GameObject("Avatar").AddComponent<AvatarReferenceHolder>();
-                        a.mainAnimator = a.gameObject.AddComponent<Animator>();
-                        a.body = a.transform;
-                        return a.gameObject;
-                    })
-                });
-        }
 
         /// <summary>Changes the player's record on the server (as its data file), then starts the program again and logs in.</summary>
         void Restart(Action<JObject> change = null)
@@ -55,7 +23,6 @@ namespace Tests
             foreach (var p in ((JObject)state["players"]).Properties()) change?.Invoke((JObject)p.Value);
             File.WriteAllText(file, state.ToString());
             game.Begin();
-            Prepare();
             Do("wait 2", "press OnButtonDeviceLogIn", "wait 3");
         }
 
