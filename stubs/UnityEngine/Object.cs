@@ -124,10 +124,9 @@ namespace UnityEngine
             foreach (Transform c in g.m_Transform.children) Collect(c.gameObject, list, includeInactive);
         }
 
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject FindGameObjectWithTag(string tag) =>
+            Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
     }
 
