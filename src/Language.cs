@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Codes of the languages the game knows. Only EN ships with a table; a code with no table falls
-/// back to EN.
+/// Codes of the languages the game knows, each with a table; an unknown code falls back to EN.
 /// </summary>
 public enum LanguageCode
 {

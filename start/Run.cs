@@ -343,7 +343,6 @@ namespace Start
                 blast.spawnCoin = coin;
                 blast.spawnMeat = meat;
             }
-            Add<EmptyAbility>(ActiveAbilityType.Frenzy, 0, 0);
         }
 
         static void BuildGameOver(Ctx c)

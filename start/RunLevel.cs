@@ -53,7 +53,7 @@ namespace Start
             b.tutorialBlock = Block("Tutorial", "c3:1:4 !A10 a13 c16:1:4 !B25 l28.5:1.4 c32:1:2 !C36 b39 c43:1:2 !D46 a52 !E57");
             b.superEasy = Blocks("SuperEasy", "c4:1:6 h14 c20:1:6 X30:1 h36 s42 c48:1:5 R56:1", "c3:1:5 s12 c18:1:8 R32:1 h38 p44:3 c50:1:5 X57:1");
             b.easy = Blocks("Easy", "c4:1:5 a16 c22:1:5 h30 a40 c46:1:5 X53:1", "c4:1:5 a14 s24 c30:1:5 l40:1.4 R50:1");
-            b.medium = Blocks("Medium", "c4:1:5 b14 p24:3 l34:1.4 c40:1:5 z50:1.4", "r6 c10:1:5 a22 d32 e42 X52:1");
+            b.medium = Blocks("Medium", "c4:1:5 b14 p24:3 R29:1 l34:1.4 c40:1:5 z50:1.4", "r6 c10:1:5 a22 R27:1 d32 e42 X52:1");
             b.hard = Blocks("Hard", "a8 l16:1.4 b24 r30 a40 P48:3.5 l54:1.4", "d8 e16 z24:1.4 a32 b40 c44:1:4 R52:1");
         }
 
@@ -243,14 +243,14 @@ namespace Start
         static readonly (SkinCode code, SkinType type, A ability)[] Skins =
         {
             (SkinCode._SKIN_DEFAULT, SkinType.Default, A.EquipGrabber),
-            (SkinCode._SKIN_REX_01, SkinType.VirtualGoods, A.Frenzy),
+            (SkinCode._SKIN_REX_01, SkinType.VirtualGoods, A.AtomicBreath),
             (SkinCode._SKIN_WINNER, SkinType.Special, A.Winner),
             (SkinCode._SKIN_REX_02, SkinType.VirtualGoods, A.FireBall),
             (SkinCode._SKIN_REX_03, SkinType.VirtualGoods, A.GoldenBullet),
             (SkinCode._SKIN_REX_04, SkinType.VirtualGoods, A.PartyBlast),
             (SkinCode._SKIN_REX_05, SkinType.VirtualGoods, A.GoldenBullet),
             (SkinCode._SKIN_REX_06, SkinType.VirtualGoods, A.FrozenBreath),
-            (SkinCode._SKIN_REX_07, SkinType.VirtualGoods, A.Frenzy),
+            (SkinCode._SKIN_REX_07, SkinType.VirtualGoods, A.FireBall),
             (SkinCode._SKIN_REX_08, SkinType.VirtualGoods, A.RainbowBlast),
             (SkinCode._SKIN_REX_09, SkinType.VirtualGoods, A.SquashRacket),
             (SkinCode._SKIN_REX_10, SkinType.VirtualGoods, A.AtomicBreath),

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using QUALARA;
 using UnityEngine;
@@ -95,7 +96,8 @@ namespace Start
             title.autoUpdate = true;
             settings.currentCoinsLabel = Ui.Text(t, "Coins");
             settings.currentTokensLabel = Ui.Text(t, "Tokens");
-            Ui.Button(t, settings, "OnButtonSetLanguage", "EN");
+            foreach (var code in Enum.GetNames(typeof(LanguageCode)))
+                Ui.Button(t, settings, "OnButtonSetLanguage", code);
             Ui.Button(t, settings, "OnButtonGoToSupport");
             settings.facebookLoginBtn = Ui.Button(t, settings, "OnButtonFbLogin").gameObject;
             settings.facebookLogoutBtn = Ui.Button(t, settings, "OnButtonFbLogout").gameObject;

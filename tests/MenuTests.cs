@@ -24,7 +24,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SettingsChangeLanguageOpenSupportAndLeaveForTheStartScene()
+        public void SettingsChangeAndKeepTheLanguageOpenSupportAndLeaveForTheStartScene()
         {
             LoginAsGuest();
             string id = GameData.Instance.userProfileData.GSid;
@@ -33,7 +33,15 @@ namespace Tests
             Assert.Contains("[OnButtonFbLogin]", Screen);
             Assert.DoesNotContain("OnButtonFbLogout", Screen);
 
-            GameObject.FindWithTag("Main").transform.Find("Settings/Title").GetComponent<UnityEngine.UI.Text>().text = "";
+            // Filipino for the labels and the texts looked up later, kept by a new start; then English again.
+            Do("press OnButtonSetLanguage:PH");
+            Assert.Contains("Title: Mga Setting", Screen);
+            Assert.Equal("PH", PlayerPrefs.GetString("LanguageCode"));
+            Do("press OnButtonClose", "wait 0.5", "press OnButtonOpenShop", "wait 1");
+            Assert.Contains("Name: Karga ng kakayahan", Screen);
+            game.Begin();
+            Do("wait 2", "press OnButtonDeviceLogIn", "wait 3", "press OnButtonSettings", "wait 0.5");
+            Assert.Contains("Title: Mga Setting", Screen);
             Do("press OnButtonSetLanguage:EN");
             Assert.Contains("Title: Settings", Screen);
             Assert.Equal("EN", PlayerPrefs.GetString("LanguageCode"));

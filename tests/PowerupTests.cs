@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -92,6 +93,35 @@ namespace Tests
                 Assert.Equal(profile == QualityProfile.High ? 20 : 4, bursts.Single().maxCount);
                 Assert.Equal(profile == QualityProfile.High, Engine.ActiveObjects().Any(g => g.name == "Birds"));
             }
+        }
+
+        [Fact]
+        public void ThreePartsCollectedOnTheRunStartARageModeAndTheMediumBlocksOfferParts()
+        {
+            float Left(BoxCollider2D b) => b.transform.position.x + b.offset.x - b.size.x / 2;
+            // Jumps over each obstacle ahead, or slides under one that hangs above the ground.
+            void RunUntil(string pattern)
+            {
+                for (float t = 0; t < 60 && !Regex.IsMatch(Screen, pattern + "|RevivePopup"); t += 0.1f)
+                {
+                    var next = Engine.ActiveObjects().SelectMany(g => g.GetComponents<Obstacle>()).Select(o => o.GetComponent<BoxCollider2D>())
+                        .Where(b => b != null && Left(b) > X + 0.3f && Left(b) < X + 2.5f + b.size.y).OrderBy(Left).FirstOrDefault();
+                    if (next != null) Do(next.transform.position.y + next.offset.y - next.size.y / 2 > 1 ? "swipe down" : "swipe up");
+                    Do("wait 0.1");
+                }
+                Assert.Matches(pattern, Screen);
+                Assert.DoesNotContain("RevivePopup", Screen);
+            }
+            StartRun();
+            RunUntil("InfoText: (Laser|Rocket|Robo-Rex)");
+
+            // A run that starts among the Medium blocks, each of them offering a part.
+            var balance = GameData.Instance.currentBalance;
+            balance.sesionTimeAtStart = 70;
+            balance.chanceToGetCollectableColor = 101;
+            Do("press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            BreakGlass();
+            RunUntil("InfoText: 1/3");
         }
 
         [Fact]

@@ -149,7 +149,9 @@ namespace Tests
             Assert.Equal(0, Time.timeScale);
             Do("swipe up", "wait 2");
             Assert.Contains("Info: Swipe down to slide!", Screen);
-            Do("swipe down", "wait 2", "swipe up", "wait 2");
+            Do("swipe down", "wait 2");
+            Assert.Contains("Info: Swipe up to jump over the tall laser!", Screen);
+            Do("swipe up", "wait 2");
             string screen = Screen;
             Assert.Contains("Info: Tap the ability button to use your power!", screen);
             Assert.Contains("[OnButtonActivateAbilityInTutorial]", screen);

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>The shop (J12), the skins (J13), the daily bonus (J16) and the rules they rest on.</summary>
-    public class ShopTests : SceneTest
+    public class ShopTests : RunTest
     {
         static GameData Data => GameData.Instance;
 
@@ -112,6 +112,21 @@ namespace Tests
             Assert.Equal("_SKIN_REX_01", Data.skinManagement.currentSkinID);
             Do("press OnButtonSkins", "wait 1");
             Assert.Contains("Name: Jungle Rex\n  State: Selected", Screen);
+
+            // Its beam ends the first run's ability step, and acts again in the next run.
+            Do("press OnButtonClose", "wait 0.5");
+            BreakGlass();
+            WaitFor("Info: Swipe up to jump!");
+            Do("swipe up", "wait 2", "swipe down", "wait 2", "swipe up", "wait 2", "press OnButtonActivateAbilityInTutorial", "wait 3");
+            var beam = Find<PowerUpManager>().GetAbility(ActiveAbilityType.AtomicBreath);
+            Assert.True(beam.IsActivated());
+            Assert.Equal(1, PlayerPrefs.GetInt("isTutorial2Done"));
+            Assert.False(Logged("OnPlayerKilled"));
+            Do("wait 3", "press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            BreakGlass();
+            Assert.False(beam.IsActivated());
+            Do("wait 1", "press OnButtonActivateAbility", "wait 0.5");
+            Assert.True(beam.IsActivated());
         }
 
         [Fact]
