@@ -14,6 +14,8 @@ namespace Start
                 string output = session.Run(line);
                 if (output.Length > 0) Console.Out.WriteLine(output);
             }
+            // The end of the input closes the app.
+            if (!session.Ended) session.Run("quit");
             return 0;
         }
     }

@@ -110,7 +110,7 @@ namespace Start
 
         static GameObject BuildPlayer(Ctx c)
         {
-            var p = c.player = Ui.Obj("PlayerContainer", null, "PlayerContainer");
+            var p = Ui.Obj("PlayerContainer", null, "PlayerContainer");
             var controller = p.AddComponent<PlayerController>();
             var anim = p.AddComponent<PlayerAnimationController>();
             foreach (var state in new PribeNex.PlayerFsmState[] {

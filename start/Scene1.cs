@@ -16,7 +16,7 @@ namespace Start
         /// <summary>What the parts of the scene hand each other while it is built.</summary>
         public class Ctx
         {
-            public GameObject main, canvas, player, camera;
+            public GameObject main, canvas, camera;
             public Transform panels;
             public UiManager ui;
             public LabController lab;
@@ -36,7 +36,7 @@ namespace Start
             rig.AddComponent<Animator>();
             c.camera = Ui.Obj("Main Camera", rig.transform, "MainCamera");
             c.camera.AddComponent<Camera>();
-            c.camera.AddComponent<CameraShake>().settings = new ShakeSetings[5];
+            c.camera.AddComponent<CameraShake>();
 
             // Quality first: the pools ask for it when they fill.
             Ui.Obj("DeviceData").AddComponent<DeviceData>();

@@ -51,7 +51,7 @@ namespace Start
                 case "wait":
                     Frames((int)Math.Round(float.Parse(arg ?? "1", CultureInfo.InvariantCulture) * 60));
                     return "";
-                case "quit": Engine.QuitRequested = true; return "";
+                case "quit": Application.Quit(); return "";
                 default: return "unknown command: " + words[0];
             }
         }
@@ -117,9 +117,17 @@ namespace Start
             return true;
         }
 
-        /// <summary>The nth (from 1) active, interactable one named so, popups first.</summary>
-        static T Find<T>(string name, int nth = 1) where T : Selectable =>
-            Views().Reverse().SelectMany(v => Contents(v.transform)).OfType<T>().Where(s => s.name == name && Clickable(s)).ElementAtOrDefault(nth - 1);
+        /// <summary>
+        /// The nth (from 1) active, interactable one named so; while a popup is open, only in the
+        /// topmost popup, whose backdrop takes the touches (an info popup is a note without one).
+        /// </summary>
+        static T Find<T>(string name, int nth = 1) where T : Selectable
+        {
+            var views = Views().ToList();
+            var top = views.LastOrDefault(v => IsPopup(v) && v.GetComponent<InfoPopup>() == null);
+            return (top != null ? new List<GameObject> { top } : Enumerable.Reverse(views)).SelectMany(v => Contents(v.transform)).OfType<T>()
+                .Where(s => s.name == name && Clickable(s)).ElementAtOrDefault(nth - 1);
+        }
 
         /// <summary>Clicks the nth button of that name (rows of a list share their buttons' names).</summary>
         public string Press(string name, int nth = 1)

@@ -80,17 +80,21 @@ namespace Tests
         [Fact]
         public void TheQualityProfileFollowsTheDevicesMemory()
         {
+            PlayerPrefs.SetInt("isTutorial2Done", 1);
+            LoginAsGuest();
             foreach (var (memory, profile) in new[] { ("512", QualityProfile.Low), ("3000", QualityProfile.High) })
             {
                 Environment.SetEnvironmentVariable("GAME_MEMORY_MB", memory);
-                try { game.Begin(); StartRun(); }
+                try { game.Begin(); Do("wait 2", "press OnButtonDeviceLogIn", "wait 3"); }
                 finally { Environment.SetEnvironmentVariable("GAME_MEMORY_MB", null); }
+                BreakGlass();
                 Assert.Equal(profile, DeviceData.Instance.currentQualityProfile);
                 Assert.All(Find<PullManager>().pullers, p => Assert.Equal(p.type + "_" + profile + "(Clone)", p.puller.availableObjects[0].name));
-                Do("wait 2");
-                var smoke = Find<PullManager>().pullers.Single(p => p.type == PullType.SmokeFx).puller.availableObjects[0].GetComponent<ParticleSystem>();
-                var bursts = (ParticleSystem.Burst[])typeof(ParticleSystem).GetField("bursts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(smoke);
-                Assert.Equal(profile == QualityProfile.High ? 20 : 4, bursts.Single().maxCount);
+                // The rage laser burns a laser ahead: its smoke bursts as the profile says.
+                Do("wait 2", "key Q", "key Q", "key Q");
+                Put(Find<DynamicsManager>().GetDynamicPrefab(PlaceHolderType.Laser_A), 4, 0);
+                Do("wait 1");
+                Assert.True(Logged("particles: SmokeFx_" + profile + "(Clone) burst " + (profile == QualityProfile.High ? 20 : 4)));
                 Assert.Equal(profile == QualityProfile.High, Engine.ActiveObjects().Any(g => g.name == "Birds"));
             }
         }
@@ -119,7 +123,7 @@ namespace Tests
             var balance = GameData.Instance.currentBalance;
             balance.sesionTimeAtStart = 70;
             balance.chanceToGetCollectableColor = 101;
-            Do("press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            Do("press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1", "press OnBtnClose", "wait 0.5");
             BreakGlass();
             RunUntil("InfoText: 1/3");
         }
@@ -201,7 +205,7 @@ namespace Tests
         {
             StartRun();
             Assert.Contains("InfoText: 2/3", Do("wait 1", "key W", "key W", "screen"));
-            Do("press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            Do("press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1", "press OnBtnClose", "wait 0.5");
             BreakGlass();
             Do("wait 1");
             var robo = Find<PowerupRoboRex>();

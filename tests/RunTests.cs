@@ -64,6 +64,11 @@ namespace Tests
             screen = WaitFor("popup RevivePopup");
             Assert.True(Logged("analytics: OnPlayerKilled patternName=Easy"));
             Assert.Equal(0, Time.timeScale);
+
+            // Closing the app in a run tells analytics the session was cancelled.
+            Do("quit");
+            Assert.True(game.Ended);
+            Assert.True(Logged("analytics: OnSesionCanceledByUser"));
         }
 
         [Fact]
@@ -74,6 +79,7 @@ namespace Tests
             string screen = WaitFor("popup RevivePopup");
             Assert.Contains("Tokens: You have 30 tokens", screen);
             Assert.Contains("Cost: 1", screen);
+            Assert.Contains("Price: 0.49 USD", screen);
             float x = X;
             Do("wait 0.2", "press OnButtonRevive", "wait 2");
             Assert.True(X > x + 10);
@@ -126,6 +132,8 @@ namespace Tests
             Do("wait 2", "press OnButtonPause", "wait 0.5");
             float x = X;
             Assert.Contains("popup PausePopup", Screen);
+            // The popup's backdrop takes the touches on the screen under it.
+            Assert.Equal("no active button OnButtonPause", game.Run("press OnButtonPause"));
             Assert.Contains("Count: 3", Do("press OnResumeBtnClicked", "wait 0.5", "screen"));
             Assert.Contains("Count: 1", Do("wait 2", "screen"));
             Assert.Equal(x, X);
@@ -191,7 +199,7 @@ namespace Tests
             Stats.IncreaseReviveCost();
             Stats.IncreaseReviveCost();
             Assert.Equal(4, Stats.GetCurrentReviveCost());
-            Do("wait 1", "press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            Do("wait 1", "press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1", "press OnBtnClose", "wait 0.5");
             BreakGlass();
             Do("wait 1");
             Assert.Equal(1, Stats.GetCurrentReviveCost());
@@ -216,6 +224,7 @@ namespace Tests
         public void ThreeBlocksStayPlacedAndTheOthersGoBackToTheirPools()
         {
             StartRun();
+            NoMysteryBoxes();
             DynamicBlock[] Blocks() => Engine.ActiveObjects().SelectMany(g => g.GetComponents<DynamicBlock>()).ToArray();
             DynamicBlock[] Placed() => Blocks().Where(b => b.transform.position.x > 0).ToArray();
             Do("wait 17");
@@ -223,7 +232,8 @@ namespace Tests
             Assert.Equal(new[] { 70f, 130f, 190f }, Placed().Select(b => b.transform.position.x).OrderBy(x => x));
             Do("wait 6");
             Assert.Equal(new[] { 130f, 190f, 250f }, Placed().Select(b => b.transform.position.x).OrderBy(x => x));
-            Do("press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            WaitFor("popup RevivePopup");
+            Do("press OnButtonCancelRevive", "wait 3", "press OnButtonBackToMenu", "wait 1");
             Assert.Empty(Placed());
             Assert.All(Blocks(), b => Assert.Equal(b.basePositionIContainer, b.transform.position));
         }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Start;
 using UnityEngine;
+using Xunit;
 
 namespace Tests
 {
@@ -22,11 +23,15 @@ namespace Tests
             game.Begin();
         }
 
-        /// <summary>Runs the commands in order and returns what the last one printed.</summary>
+        /// <summary>Runs the commands in order and returns what the last one printed; a step that finds nothing to act on fails.</summary>
         protected string Do(params string[] commands)
         {
             string output = "";
-            foreach (string command in commands) output = game.Run(command);
+            foreach (string command in commands)
+            {
+                output = game.Run(command);
+                Assert.False(output.StartsWith("no active ") || output.StartsWith("unknown "), command + ": " + output + "\n" + Screen);
+            }
             return output;
         }
 

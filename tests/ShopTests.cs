@@ -122,7 +122,7 @@ namespace Tests
             Assert.True(beam.IsActivated());
             Assert.Equal(1, PlayerPrefs.GetInt("isTutorial2Done"));
             Assert.False(Logged("OnPlayerKilled"));
-            Do("wait 3", "press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1");
+            Do("wait 3", "press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1", "press OnBtnClose", "wait 0.5");
             BreakGlass();
             Assert.False(beam.IsActivated());
             Do("wait 1", "press OnButtonActivateAbility", "wait 0.5");

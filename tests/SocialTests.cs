@@ -32,13 +32,29 @@ namespace Tests
         }
 
         [Fact]
-        public void LeaderboardShowsTheRunsScoreWithItsRank()
+        public void LeaderboardRanksThePlayersOfOneServerByTheirRuns()
         {
             LoginAsGuest();
             Submit(1234);
             Assert.Contains("InfoLabel: New high score: 1234!", Screen);
-            Do("press OnButtonLeaderboard", "wait 1");
-            Assert.Matches(@"Rank: 1\s+Name: Rex\s+Score: 1234\s+Me: You", Screen);
+
+            // Ann's phone, with its own data, on the same server.
+            string server = Application.persistentDataPath, ann = server + "-ann";
+            Environment.SetEnvironmentVariable("GAME_SERVER_DIR", server);
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", ann);
+            try
+            {
+                game.Begin();
+                LoginAsGuest("Ann");
+                Submit(2000);
+                Do("press OnButtonLeaderboard", "wait 1");
+                Assert.Matches(@"Rank: 1\s+Name: Ann\s+Score: 2000\s+Me: You\s+Rank: 2\s+Name: Rex\s+Score: 1234\s+\[", Screen);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+                System.IO.Directory.Delete(ann, true);
+            }
             // Guests get no friends list, only the invitation to connect.
             Do("press ShowCategory:FRIENDS");
             Assert.DoesNotContain("Loading", Screen);
@@ -128,6 +144,8 @@ namespace Tests
             Assert.Matches(@"popup TournamentWinnerPopup[^\n]*\n.*\n  Name: Rex", Screen);
             Assert.Equal("Rex", GameData.Instance.lastTournamentWinner.userName);
             Assert.Equal(777, GameData.Instance.lastTournamentWinner._SCORE);
+            // The prize is in the totals of the same start.
+            Assert.Contains("Coins: 12010\n  Tokens: 120", Screen);
             Assert.True(UnityEngine.Object.FindObjectOfType<PanelInit>().tournamentWinerIndicator.activeSelf);
             Assert.Equal("", TournamentManager.Instance.GetUserTournamentId());
         }
@@ -164,11 +182,14 @@ namespace Tests
             Assert.Contains("Tokens: 40", Screen);
             Assert.DoesNotContain("OnButtonLikeUsOnFbGetFreeCoins", Screen);
 
-            // The server's version is below 4, so the menu keeps the button after a new start; a second like pays nothing.
+            // A new start keeps the button hidden; a second like, through the button's own call, pays nothing.
             game.Begin();
-            Do("wait 2", "press OnButtonDeviceLogIn", "wait 3", "press OnButtonLikeUsOnFbGetFreeCoins", "wait 0.5", "press OnButtonLike", "wait 1");
-            Assert.Contains("Tokens: 40", Screen);
+            Do("wait 2", "press OnButtonDeviceLogIn", "wait 3");
             Assert.DoesNotContain("OnButtonLikeUsOnFbGetFreeCoins", Screen);
+            UnityEngine.Object.FindObjectOfType<PanelInit>().OnButtonLikeUsOnFbGetFreeCoins();
+            Do("wait 0.5", "press OnButtonLike", "wait 1");
+            Assert.Contains("Tokens: 40", Screen);
+            Assert.Equal(40, GameData.Instance.GetCurrency("_TOKENS"));
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed = 0, Skipped = 1, Finished = 2 }
+    public enum ShowResult { Failed = 0 }
     public class ShowOptions { public Action<ShowResult> resultCallback { get; set; } }
 
     public static class Advertisement

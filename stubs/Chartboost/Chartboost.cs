@@ -13,7 +13,7 @@ namespace ChartboostSDK
         public override string ToString() => name;
     }
 
-    public enum CBImpressionError { Internal = 0, NoAdFound = 6 }
+    public enum CBImpressionError { NoAdFound = 6 }
 
     public class Chartboost : MonoBehaviour
     {

@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests
 {
     public class DeviceAuthenticationRequest : GSTypedRequest<DeviceAuthenticationRequest, AuthenticationResponse>
     {
-        public DeviceAuthenticationRequest() : base(".DeviceAuthenticationRequest", d => new AuthenticationResponse(d)) { }
+        /// <summary>Carries the phone's own id, as the SDK does.</summary>
+        public DeviceAuthenticationRequest() : base(".DeviceAuthenticationRequest", d => new AuthenticationResponse(d)) => Set("deviceId", UnityEngine.SystemInfo.deviceUniqueIdentifier);
     }
     public class FacebookConnectRequest : GSTypedRequest<FacebookConnectRequest, AuthenticationResponse>
     {

@@ -60,7 +60,6 @@ namespace GameSparks.Core
         }
         class State
         {
-            public string deviceId;
             public Dictionary<string, Player> players = new Dictionary<string, Player>();
             /// <summary>Tournament id -> user id -> best score; the player joins with 0.</summary>
             public Dictionary<string, Dictionary<string, Score>> tournaments = new Dictionary<string, Dictionary<string, Score>>();
@@ -71,10 +70,15 @@ namespace GameSparks.Core
         static JObject catalog;
         static string current;
 
-        static string FilePath => Path.Combine(Application.persistentDataPath, "gamesparks.json");
+        /// <summary>The server's records, in GAME_SERVER_DIR (default: the phone's GAME_DATA_DIR); phones that share it share the server.</summary>
+        static string FilePath => Path.Combine(Environment.GetEnvironmentVariable("GAME_SERVER_DIR") is string dir && dir != "" ? dir : Application.persistentDataPath, "gamesparks.json");
         static State S => state ??= File.Exists(FilePath) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(FilePath)) : new State();
         static JObject Catalog => catalog ??= JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameSparks", "catalog.json")));
-        static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(S, Formatting.Indented));
+        static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(S, Formatting.Indented));
+        }
 
         static string NewId() => Guid.NewGuid().ToString("N").Substring(0, 24);
         /// <summary>Moves the server's clock, so a test can let a tournament end; Reset puts it back.</summary>
@@ -90,6 +94,7 @@ namespace GameSparks.Core
             JObject answer;
             try
             {
+                state = null;
                 answer = Answer(request);
                 Save();
             }
@@ -123,8 +128,9 @@ namespace GameSparks.Core
                 switch (type)
                 {
                     case ".DeviceAuthenticationRequest":
-                        S.deviceId ??= NewId();
-                        return Authenticate(p => p.deviceId == S.deviceId, p => p.deviceId = S.deviceId);
+                        string device = Str("deviceId");
+                        if (string.IsNullOrEmpty(device)) return Error("deviceId_invalid");
+                        return Authenticate(p => p.deviceId == device, p => p.deviceId = device);
                     case ".FacebookConnectRequest":
                         string token = Str("accessToken");
                         if (string.IsNullOrEmpty(token)) return Error("accessToken_invalid");
@@ -202,6 +208,13 @@ namespace GameSparks.Core
 
         static JObject AccountDetails(Player me, IDictionary<string, object> scriptData)
         {
+            // Finished tournaments pay their winners first, so the totals below hold the prize.
+            foreach (string id in S.tournaments.Keys.ToList())
+            {
+                string name = id.Substring(0, id.LastIndexOf('_'));
+                long period = long.Parse(id.Substring(name.Length + 1));
+                if (Catalog["tournaments"][name] != null && period < Period(name)) Tournament(name, period);
+            }
             string client = scriptData != null && scriptData.TryGetValue("clientVersion", out var v) ? v?.ToString() : null;
             if (client != null && (!Version.TryParse(client, out var cv) || cv < Version.Parse((string)Catalog["minClientVersion"])))
                 return Error("client_version_is_invalid");
@@ -441,7 +454,7 @@ namespace GameSparks.Core
             if (winner != null)
             {
                 o["winner"] = winner;
-                // The winner is paid the award once, when the finished tournament is first asked for.
+                // The winner is paid the award once, when the finished tournament is first seen.
                 if (S.awarded.Add(id) && S.players.TryGetValue((string)winner["userId"], out Player w)) Credit(w, t["award"]);
             }
             return o;

@@ -7,18 +7,11 @@ namespace Haptics
 {
     public static class TapticEngine
     {
-        /// <summary>Every feedback given, e.g. "impact Light".</summary>
-        public static readonly List<string> Feedback = new List<string>();
-
         public static bool IsSupported() => true;
         public static void Selection() => Give("selection");
         public static void Impact(string style) => Give("impact " + style);
         public static void Notification(string type) => Give("notification " + type);
 
-        static void Give(string feedback)
-        {
-            Feedback.Add(feedback);
-            Debug.Log("haptic: " + feedback);
-        }
+        static void Give(string feedback) => Debug.Log("haptic: " + feedback);
     }
 }

@@ -13,10 +13,10 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable = 0, NonConsumable = 1, Subscription = 2 }
-    public enum InitializationFailureReason { PurchasingUnavailable = 0, NoProductsAvailable = 1, AppNotKnown = 2 }
-    public enum PurchaseFailureReason { PurchasingUnavailable = 0, ExistingPurchasePending = 1, ProductUnavailable = 2, SignatureInvalid = 3, UserCancelled = 4, PaymentDeclined = 5 }
-    public enum PurchaseProcessingResult { Complete = 0, Pending = 1 }
+    public enum ProductType { Consumable = 0 }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PaymentDeclined = 5 }
+    public enum PurchaseProcessingResult { Complete = 0 }
 
     public interface IExtensionProvider { }
     public interface IStoreController
@@ -73,6 +73,14 @@ namespace UnityEngine.Purchasing
 
     public abstract class UnityPurchasing
     {
+        /// <summary>The store's own price list.</summary>
+        static readonly Dictionary<string, string> Prices = new Dictionary<string, string>
+        {
+            ["coin_package_s"] = "0.99 USD", ["coin_package_m"] = "2.99 USD", ["coin_package_l"] = "5.99 USD", ["coin_package_xl"] = "11.99 USD",
+            ["gem_package_s"] = "1.99 USD", ["gem_package_m"] = "4.99 USD", ["gem_package_l"] = "9.99 USD", ["gem_package_xl"] = "19.99 USD",
+            ["revive_item"] = "0.49 USD",
+        };
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store(listener);
@@ -80,7 +88,7 @@ namespace UnityEngine.Purchasing
                 store.products.all.Add(new Product
                 {
                     definition = new ProductDefinition { id = id },
-                    metadata = new ProductMetadata { localizedPriceString = "0.99 USD" }
+                    metadata = new ProductMetadata { localizedPriceString = Prices[id] }
                 });
             Engine.Later(() => listener.OnInitialized(store, store));
         }

@@ -80,7 +80,12 @@ namespace UnityEngine
         internal float rate;
         internal Burst[] bursts = new Burst[0];
 
-        public void Play(bool withChildren = true) => isPlaying = true;
+        /// <summary>Plays are logged ("particles: object burst count"), as the only trace of particles here.</summary>
+        public void Play(bool withChildren = true)
+        {
+            isPlaying = true;
+            Debug.Log("particles: " + name + " burst " + bursts.Sum(b => b.maxCount));
+        }
         public void Stop(bool withChildren = true) => isPlaying = false;
         public bool IsAlive(bool withChildren = true) => isPlaying;
         public EmissionModule emission => new EmissionModule(this);
@@ -107,9 +112,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Records the state, ints, bools and triggers it is given. Animation events are registered
-    /// per state (AddEvent, as a clip's events): playing that state sends the message to the
-    /// object after the delay, in real time.
+    /// Plays states and triggers; ints and bools have no effect here. Animation events are
+    /// registered per state (AddEvent, as a clip's events): playing that state or its trigger
+    /// sends the message to the object after the delay, in real time.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -119,8 +124,6 @@ namespace UnityEngine
         [SerializeField] List<StateEvent> events = new List<StateEvent>();
         /// <summary>The state played when the animator is enabled, as a controller's entry state.</summary>
         public string defaultState;
-        [NonSerialized] public string currentState;
-        [NonSerialized] public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         static readonly List<(Animator animator, StateEvent e, float at)> pending = new List<(Animator, StateEvent, float)>();
 
         public bool isInitialized => gameObject.activeInHierarchy;
@@ -136,7 +139,6 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
             if (!gameObject.activeInHierarchy) return;
-            currentState = stateName;
             pending.RemoveAll(p => p.animator == this);
             Fire(stateName);
         }
@@ -147,10 +149,10 @@ namespace UnityEngine
                 pending.Add((this, e, Time.realtimeSinceStartup + e.delay));
         }
 
-        public void SetTrigger(string name) { parameters[name] = true; if (gameObject.activeInHierarchy) Fire(name); }
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
+        public void SetTrigger(string name) { if (gameObject.activeInHierarchy) Fire(name); }
+        public void ResetTrigger(string name) { }
+        public void SetBool(string name, bool value) { }
+        public void SetInteger(string name, int value) { }
 
         internal static void RunEvents()
         {
@@ -176,8 +178,7 @@ namespace UnityEngine
     /// <summary>There is no network: every request ends at once with an error.</summary>
     public class WWW : CustomYieldInstruction
     {
-        public WWW(string url) { this.url = url; }
-        public string url { get; }
+        public WWW(string url) { }
         public string error => "no network";
         public string text => "";
         public void LoadImageIntoTexture(Texture2D tex) { }

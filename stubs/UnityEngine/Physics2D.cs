@@ -7,7 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
 
     public class Collider2D : Behaviour
     {
@@ -45,7 +44,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float mass = 1f;
-        public float gravityScale = 1f;
         public bool isKinematic;
         public bool simulated = true;
         [NonSerialized] internal Vector2 force;
@@ -57,11 +55,7 @@ namespace UnityEngine
             get => transform.position;
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += f * (1f / mass);
-            else force += f;
-        }
+        public void AddForce(Vector2 f) => force += f;
     }
 
     public static class Physics2D
@@ -118,7 +112,7 @@ namespace UnityEngine
             foreach (var rb in Live<Rigidbody2D>())
             {
                 if (!rb.simulated || rb.isKinematic) { rb.force = Vector2.zero; continue; }
-                rb.velocity += rb.force * (dt / rb.mass) + gravity * (rb.gravityScale * dt);
+                rb.velocity += rb.force * (dt / rb.mass) + gravity * dt;
                 rb.force = Vector2.zero;
                 rb.position += rb.velocity * dt;
                 var own = all.Where(c => !c.isTrigger && body[c] == rb).ToList();

@@ -32,7 +32,6 @@ namespace UnityEngine
         public static readonly List<string> History = new List<string>();
         public static bool isDebugBuild => false;
         public static void Log(object message) => Write(message?.ToString());
-        public static void LogWarning(object message) => Write("warning: " + message);
         public static void LogError(object message) => Write("error: " + message);
 
         internal static void Write(string line)
@@ -44,7 +43,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxEditor = 16 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -131,9 +130,9 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, E = 101, Q = 113, S = 115, W = 119 }
+    public enum KeyCode { E = 101, Q = 113, S = 115, W = 119 }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
+    public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
     public struct Touch
     {
         public Vector2 position;
@@ -211,6 +210,17 @@ namespace UnityEngine
     {
         /// <summary>Megabytes of memory of the simulated phone; GAME_MEMORY_MB sets it.</summary>
         public static int systemMemorySize => int.TryParse(Environment.GetEnvironmentVariable("GAME_MEMORY_MB"), out int m) ? m : 3000;
+
+        /// <summary>The phone's own id, made once and kept with its data (GAME_DATA_DIR).</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string file = Path.Combine(Application.persistentDataPath, "device-id");
+                if (!File.Exists(file)) File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+                return File.ReadAllText(file);
+            }
+        }
     }
 
     public static class ScreenCapture

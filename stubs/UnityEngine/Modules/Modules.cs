@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine.Video
 {
-    public enum VideoSource { VideoClip = 0, Url = 1 }
+    public enum VideoSource { Url = 1 }
     public class VideoClip : Object { }
 
     public class VideoPlayer : Behaviour

@@ -73,7 +73,9 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = "";
+        [SerializeField] string value = "";
+        /// <summary>Stores "" for null, as the engine does.</summary>
+        public string text { get => value; set => this.value = value ?? ""; }
         public Font font;
         public int fontSize = 14;
         public int resizeTextMaxSize = 40;
