@@ -24,7 +24,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SettingsChangeAndKeepTheLanguageOpenSupportAndLeaveForTheStartScene()
+        public void SettingsChangeAndKeepTheLanguageOpenSupportLeaveForTheStartSceneAndQuit()
         {
             LoginAsGuest();
             string id = GameData.Instance.userProfileData.GSid;
@@ -53,13 +53,8 @@ namespace Tests
             Assert.Equal(0, Engine.CurrentScene);
             Assert.Equal("", GameData.Instance.userProfileData.GSid);
             Assert.Contains("(Login)", Screen);
-        }
 
-        [Fact]
-        public void QuitEndsTheProgram()
-        {
-            LoginAsGuest();
-            Do("press OnButtonSettings", "wait 0.5", "press OnButtonQuit");
+            Do("press OnButtonDeviceLogIn", "wait 3", "press OnButtonSettings", "wait 0.5", "press OnButtonQuit");
             Assert.True(game.Ended);
         }
 

@@ -158,14 +158,14 @@ namespace Tests
         {
             PlayerPrefs.SetInt("isTutorial2Done", 1);
             LoginAsGuest();
-            GameData.Instance.playerInventory.items.AddRange(new[] { 1, 2, 3 }.Select(i => new PlayerInventory.PlayerInventoryItem("_LASER_" + i, 1)));
+            // Three owned laser levels, not in a row, make level 3; another power-up's level does not count.
+            GameData.Instance.playerInventory.items.AddRange(new[] { "_LASER_1", "_LASER_2", "_LASER_4", "_ROCKET_5" }.Select(c => new PlayerInventory.PlayerInventoryItem(c, 1)));
             BreakGlass();
             var laser = Find<PowerupLaser>();
             Do("wait 1", "key Q", "key Q", "key Q", "wait 15.5");
             Assert.True(laser.isActivated);
             Do("wait 1");
             Assert.False(laser.isActivated);
-            Assert.Equal(16f, ConstData.POWERUP_UPGRADE_DURATIONS[3]);
         }
 
         [Fact]

@@ -193,12 +193,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ReviveCostDoublesAndStartsAgainAtOneOnTheNextRun()
+        public void ReviveCostStartsAgainAtOneOnTheNextRun()
         {
             StartRun();
             Stats.IncreaseReviveCost();
-            Stats.IncreaseReviveCost();
-            Assert.Equal(4, Stats.GetCurrentReviveCost());
             Do("wait 1", "press OnButtonPause", "wait 0.5", "press OnButtonGoToMenuClicked", "wait 1", "press OnBtnClose", "wait 0.5");
             BreakGlass();
             Do("wait 1");

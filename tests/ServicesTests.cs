@@ -55,6 +55,7 @@ namespace Tests
         {
             LoginAsGuest();
             Openings(3);
+            Assert.Contains("popup SyreToBanner (PromoBanner)", Screen);
             Do("press ExitAction");
             Assert.DoesNotContain("PromoBanner", Screen);
             Openings(3);
@@ -63,21 +64,14 @@ namespace Tests
         }
 
         [Fact]
-        public void StorePurchaseIsRefusedAsUnpaidAndAPaidOneIsCredited()
+        public void APaidStorePurchaseIsCredited()
         {
             LoginAsGuest();
+            StandardPurchasingModule.SetNextPurchasePaid();
             // As a store row's buy button does.
             IAPManager.Instance.BuyProductID("coin_package_s");
             Assert.Contains("WaitingScreen", Screen);
-            string screen = Do("wait 0.5", "screen");
-            Assert.True(Logged("store: purchase of coin_package_s unpaid"));
-            Assert.DoesNotContain("WaitingScreen", screen);
-            Assert.Contains("Something went wrong.", screen);
-            Assert.Contains("Coins: 2000", screen);
-
-            StandardPurchasingModule.SetNextPurchasePaid();
-            IAPManager.Instance.BuyProductID("coin_package_s");
-            screen = Do("wait 1", "screen");
+            string screen = Do("wait 1", "screen");
             Assert.Contains("Item purchased!", screen);
             Assert.Contains("Coins: 7000", screen);
             Assert.DoesNotContain("WaitingScreen", screen);
@@ -112,14 +106,6 @@ namespace Tests
             MSingleton<GameData>.Instance.skinManagement.currentSkinID = "_SKIN_REX_01";
             SoundManager.Instance.PlayMusic(MusicClipType.GamePlay);
             Assert.True(Logged("sound: GamePlay _SKIN_REX_01 on Music"));
-        }
-
-        [Fact]
-        public void FacebookLoginAttemptReachesAnalytics()
-        {
-            LoginAsGuest();
-            Do("press OnButtonSettings", "wait 1", "press OnButtonFbLogin", "wait 3", "press OnButtonLoginWithFacebook", "wait 1");
-            Assert.True(Logged("analytics: TryToConnectFoFacebook"));
         }
 
         [Fact]

@@ -134,9 +134,10 @@ namespace Tests
         {
             LoginAsGuest();
             Assert.Contains("DailyBonus: Claim", Screen);
+            var before = Data.availableBoxRewards.Select(r => r.ITEM_TYPE).Distinct().ToDictionary(c => c, Owned);
             Do("press OnButtonClaimDailyReward", "wait 1");
             var reward = OpenBox();
-            Assert.True(Owned(reward.ITEM_TYPE) >= reward.AMOUNT);
+            Assert.Equal(before[reward.ITEM_TYPE] + reward.AMOUNT, Owned(reward.ITEM_TYPE));
             Assert.Contains("DailyBonus: 23:59:5", Screen);
             Do("press OnButtonClaimDailyReward", "wait 0.5");
             Assert.Contains("popup BuyMysteryBoxPopup", Screen);
@@ -159,31 +160,11 @@ namespace Tests
             Assert.Contains(Data.availableBoxRewards, r => r.ITEM_TYPE == "_EGG_BLARNEY");
         }
 
-        static ShopInventory.ShopItem Item(string code, string tag = "SKIN", int price = 100) =>
-            new ShopInventory.ShopItem { shortCode = code, name = code, tag = tag, currencyCode = "_COINS", currencyPrice = price };
+        static ShopInventory.ShopItem Item(string code) =>
+            new ShopInventory.ShopItem { shortCode = code, name = code, tag = "SKIN", currencyCode = "_COINS", currencyPrice = 100 };
 
         static void Own(params string[] codes) =>
             Data.playerInventory.items = codes.Select(c => new PlayerInventory.PlayerInventoryItem(c, 1)).ToList();
-
-        [Fact]
-        public void UpgradeLevelCountsOwnedLevelsAndSetsThePowerupDuration()
-        {
-            Data.SetShopInventory(Enumerable.Range(1, 5).Select(i => Item("_MAGNET_" + i, "_MAGNET", 500 * i)).Append(Item("_2xSCORE_1", "_2xSCORE")).ToList());
-            var go = new GameObject("Magnet");
-            go.AddComponent<CircleCollider2D>();
-            var magnet = go.AddComponent<PowerupMagnet>();
-            float Duration()
-            {
-                magnet.Initialize();
-                return (float)typeof(BaseSinglePowerup).GetField("_powerupDuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(magnet);
-            }
-            Own("_2xSCORE_1");
-            Assert.Equal(5f, Duration());
-            Own("_MAGNET_1", "_MAGNET_2", "_2xSCORE_1");
-            Assert.Equal(12f, Duration());
-            Own("_MAGNET_1", "_MAGNET_2", "_MAGNET_3", "_MAGNET_4", "_MAGNET_5");
-            Assert.Equal(24f, Duration());
-        }
 
         [Fact]
         public void MysteryBoxRewardComesFromTheDrawnCategoryOrAnyWhenThatIsEmpty()

@@ -167,8 +167,10 @@ namespace Tests
             LoginAsGuest();
             FacebookHelper.Instance.friendsAmount = 5;
             Assert.DoesNotContain(GameData.Instance.facebookBonuses.friends, f => f.CanBeClaimed);
-            GameData.Instance.ClaimFirstBonus();
-            Do("wait 0.5", "press OnButtonAchievements", "wait 0.5");
+            // As the row's claim button does.
+            Do("press OnButtonAchievements", "wait 0.5");
+            UnityEngine.Object.FindObjectOfType<AchievementsPopup>().ClaimReward("bonus_1_friends", ok => Assert.True(ok));
+            Do("wait 0.5", "press OnButtonClose", "wait 0.5", "press OnButtonAchievements", "wait 0.5");
             Assert.Matches(@"Task: Play with 1 friend\s+Reward: 5\s+Done: Done!\s+Task", Screen);
             Assert.Equal(35, GameData.Instance.GetCurrency("_TOKENS"));
         }

@@ -54,6 +54,7 @@ namespace Tests
         public void FacebookLoginIsRefusedAndTheLoginPanelComesBack()
         {
             Do("wait 2", "press OnButtonLoginWithFacebook", "wait 2");
+            Assert.True(Logged("analytics: TryToConnectFoFacebook"));
             string screen = Screen;
             Assert.Contains("UiInitPanel_Login (Login)", screen);
             Assert.DoesNotContain("popup", screen);
