@@ -24,7 +24,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SettingsChangeAndKeepTheLanguageOpenSupportLeaveForTheStartSceneAndQuit()
+        public void SettingsChangeAndKeepTheLanguageOpenSupportAndQuit()
         {
             LoginAsGuest();
             string id = GameData.Instance.userProfileData.GSid;
@@ -49,12 +49,7 @@ namespace Tests
             Do("press OnButtonGoToSupport");
             Assert.Contains("open url: https://studio.example/contact/", UnityEngine.Debug.History);
 
-            Do("press OnButtonFbLogin", "wait 2");
-            Assert.Equal(0, Engine.CurrentScene);
-            Assert.Equal("", GameData.Instance.userProfileData.GSid);
-            Assert.Contains("(Login)", Screen);
-
-            Do("press OnButtonDeviceLogIn", "wait 3", "press OnButtonSettings", "wait 0.5", "press OnButtonQuit");
+            Do("press OnButtonQuit");
             Assert.True(game.Ended);
         }
 

@@ -51,9 +51,15 @@ namespace Tests
         }
 
         [Fact]
-        public void FacebookLoginIsRefusedAndTheLoginPanelComesBack()
+        public void TheSettingsLeadToTheStartSceneWhereAFacebookLoginIsRefused()
         {
-            Do("wait 2", "press OnButtonLoginWithFacebook", "wait 2");
+            LoginAsGuest();
+            Do("press OnButtonSettings", "wait 0.5", "press OnButtonFbLogin", "wait 2");
+            Assert.Equal(0, Engine.CurrentScene);
+            Assert.Equal("", GameData.Instance.userProfileData.GSid);
+            Assert.Contains("(Login)", Screen);
+
+            Do("press OnButtonLoginWithFacebook", "wait 2");
             Assert.True(Logged("analytics: TryToConnectFoFacebook"));
             string screen = Screen;
             Assert.Contains("UiInitPanel_Login (Login)", screen);
