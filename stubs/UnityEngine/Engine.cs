@@ -308,7 +308,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, methodName = methodName, root = routine };
+            var c = new Coroutine { owner = owner, methodName = methodName };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
@@ -374,7 +374,7 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, rate = rate });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == owner && i.method == method);
 
         static void RunInvokes()
         {
