@@ -813,8 +813,7 @@ public class BackendApiCalls : MonoBehaviour
 
     public static void ClaimDailyBonus(Action<bool> callback)
     {
-        // The waiting popup is destroyed only on success. On error it stays on screen and the
-        // callback is not called.
+        // The waiting popup is destroyed on success and on error; an error counts as not claimed.
         var waitingPopup = MSingleton<PopupManager>.Instance.CreateWaitingScreen("Please wait...", false);
 
         new LogEventRequest()
@@ -842,6 +841,11 @@ public class BackendApiCalls : MonoBehaviour
             else
             {
                 Debug.LogError("Claim daily error " + response.Errors.JSON);
+                Destroy(waitingPopup);
+                if (callback != null)
+                {
+                    callback(false);
+                }
             }
         });
     }

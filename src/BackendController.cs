@@ -180,6 +180,9 @@ public class BackendController : MSingleton<BackendController>
     private void OnBackentInitialized()
     {
         GameData.Instance.skinManagement.RegenerateSkinInventory();
+        // Removed first, so a second login in the session does not add them twice.
+        NewHighScoreMessage.Listener -= HighScoreMessageHandler;
+        FriendMessage.Listener -= FriendMessageHandler;
         NewHighScoreMessage.Listener += HighScoreMessageHandler;
         FriendMessage.Listener += FriendMessageHandler;
 
@@ -334,6 +337,7 @@ public class BackendController : MSingleton<BackendController>
 
     private void OnDestroy()
     {
+        GS.GameSparksAvailable -= OnGameSparksAvailable;
         // Each handler is removed only when its event has listeners.
         if (NewHighScoreMessage.Listener != null)
             NewHighScoreMessage.Listener -= HighScoreMessageHandler;

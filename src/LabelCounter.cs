@@ -61,6 +61,8 @@ public class LabelCounter : MonoBehaviour
     [ContextMenu("TestHide")]
     public void Hide()
     {
+        // A running shake would scale the label back up.
+        StopAllCoroutines();
         rectTransform.localScale = Vector3.zero;
     }
 

@@ -103,7 +103,7 @@ public class NpcHuman_A : Destructible
         {
             // t reaches 1 after movementTime seconds, where Lerp lands on the target.
             t += Time.deltaTime / movementTime;
-            transform.localPosition = Vector3.Lerp(currentPos, _locatTarget, t);
+            transform.localPosition = Vector3.Lerp(currentPos, currentPos + _locatTarget, t);
             yield return null;
         }
     }

@@ -88,19 +88,23 @@ public class PanelInGame : MView<UiPanelType>
         scoreLabel.text = "" + currentValue;
     }
 
+    private string _socialGoalAvatarID;
+
     /// <summary>
-    /// Default avatar shows until the picture arrives; the callback has no ID check, so a late
-    /// picture can overwrite a newer one.
+    /// Default avatar shows until the picture arrives; a late picture of an earlier goal is
+    /// ignored.
     /// </summary>
     public void SetNewSocialGoalAvatar(string fbID)
     {
+        _socialGoalAvatarID = fbID;
         socialGoalAvatar.texture = defaultAvatar;
         MSingleton<GameData>.Instance.pictureData.GetProfilePicture(fbID, GetPictureCallback);
     }
 
     private void GetPictureCallback(string fbID, Texture2D image)
     {
-        socialGoalAvatar.texture = image;
+        if (fbID == _socialGoalAvatarID)
+            socialGoalAvatar.texture = image;
     }
 
     public void UpdateSocialGoalCounter(string value)
@@ -199,7 +203,7 @@ public class PanelInGame : MView<UiPanelType>
 
     public void OnButtonActivateAbilityWithoutQuantityCheck()
     {
-        inGameState.TryToActivateAbility();
+        inGameState.ActivateActiveAbilityWithoutQuantityCheck();
     }
     
     private void OnReloadGame(ReloadGameMessage obj)

@@ -105,7 +105,7 @@ public class PanelLeaderboard : MView<UiPanelType>
         {
             MSingleton<BackendController>.Instance.GetFriendLeaderBoard(this.OnFriendlListDownloaded);
             this.guestModeInfo.SetActive(false);
-            this.inviteFriendsBtn.SetActive(false);
+            this.inviteFriendsBtn.SetActive(true);
         }
         else
         {

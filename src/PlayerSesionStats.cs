@@ -352,8 +352,10 @@ public class PlayerSesionStats : MonoBehaviour , IPlayerMovementUpdate
 
     private void OnNewAvatarCreated(OnNewSkinCreated o)
     {
+        // The previous ability stops driving the bar, and a reselected one is not bound twice.
+        if (_currentAbility != null)
+            _currentAbility.cooldownStatusChanged -= _inGameUI.SetAbilityBarvalue;
         _currentAbility = _powerUpManager.GetAbility(o.skinAbility);
-        // Subscribes on every new skin with no unsubscribe from the previous ability.
         _currentAbility.cooldownStatusChanged += _inGameUI.SetAbilityBarvalue;
         _inGameUI.SetAbilityIcon(MSingleton<GameData>.Instance.GetIcon("Ability_" + _currentAbility.type));
     }
@@ -407,7 +409,7 @@ public class PlayerSesionStats : MonoBehaviour , IPlayerMovementUpdate
                     if (leaderboardData.leaderboard != null && leaderboardData.leaderboard.Count > 0)
                     {
                         // The top tournament leaderboard entry becomes the score to beat.
-                        tournamentGoal = new SocialScoreGoal(leaderboardData.leaderboard[0].externalIds.FB, 
+                        tournamentGoal = new SocialScoreGoal(leaderboardData.leaderboard[0].externalIds != null ? leaderboardData.leaderboard[0].externalIds.FB : null, 
                             leaderboardData.leaderboard[0]._SCORE, leaderboardData.leaderboard[0].userId,
                             leaderboardData.leaderboard[0].userName);
 

@@ -71,6 +71,13 @@ public class PowerupRoboRex : BaseRageModePowerup
 
     }
 
+    private void OnDestroy()
+    {
+        LeanTouch.OnFingerDown -= OnFingerDown;
+        LeanTouch.OnFingerSet -= OnFingerSet;
+        LeanTouch.OnFingerUp -= OnFingerUp;
+    }
+
     void OnSwipeUp()
     {
         roboAnimator.SetTrigger("up");

@@ -22,6 +22,11 @@ public class RemoteVariables : MonoBehaviour
         RemoteSettings.Updated += HandleRemoteUpdate;
     }
 
+    private void OnDestroy()
+    {
+        RemoteSettings.Updated -= HandleRemoteUpdate;
+    }
+
     private void HandleRemoteUpdate()
     {
         ALLOW_FB_LOGIN = RemoteSettings.GetBool("ALLOW_FB_LOGIN", DEFAULT_ALLOW_FB_LOGIN);

@@ -22,8 +22,6 @@ public class SfxCoinSequence : MonoBehaviour
 
     private IEnumerator ResetDelayed(float resetSeqenceAfter)
     {
-        yield return new WaitForSeconds(0f);
-
         // The index wraps back to the first source once it passes the last one, e.g. with 3
         // sources the order is 0,1,2,0.
         if (currentSource == sources.Length)
@@ -33,6 +31,7 @@ public class SfxCoinSequence : MonoBehaviour
 
         sources[currentSource].Play();
         currentSource++;
+        yield return new WaitForSeconds(0f);
 
         // With a zero or negative reset time the index is never reset and the sequence only
         // cycles.

@@ -64,6 +64,8 @@ public class TournamentManager : MSingleton<TournamentManager>
                 return;
             }
 
+            tournament = tournamentData.tournament;
+
             // fetch the leader board
             string leaderboardId = null;
             leaderboardId = tournamentData.tournament.leaderboardId;

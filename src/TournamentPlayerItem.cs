@@ -38,7 +38,7 @@ public class TournamentPlayerItem : MonoBehaviour
 
         // The picture arrives through a callback and may come after the row is destroyed, hence
         // the check below.
-        MSingleton<GameData>.Instance.pictureData.GetProfilePicture(entry.externalIds.FB, ApplyUsetProfilePicture);
+        MSingleton<GameData>.Instance.pictureData.GetProfilePicture(entry.externalIds != null ? entry.externalIds.FB : null, ApplyUsetProfilePicture);
     }
     public void ApplyUsetProfilePicture(string uID, Texture2D picture)
     {

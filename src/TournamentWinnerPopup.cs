@@ -45,7 +45,7 @@ public class TournamentWinnerPopup : BasePopup
 
         StartCoroutine(AnimateCounter(winnerScoreLabel, 0, winner._SCORE));
 
-        MSingleton<GameData>.Instance.pictureData.GetProfilePicture(winner.externalIds.FB, OnPictureDownloaded);
+        MSingleton<GameData>.Instance.pictureData.GetProfilePicture(winner.externalIds != null ? winner.externalIds.FB : null, OnPictureDownloaded);
         loadingIndicator.SetActive(false);
         winerDetails.SetActive(true);
     }

@@ -60,6 +60,7 @@ public class TutorialManager : MSingleton<TutorialManager>
         if (!MSingleton<TutorialManager>.Instance.isTutorialDone)
         {
             spawnTutorialPrefab = true;
+            _currentStep = TutorialStepType.None;
 
             StateInGame.LockInGameInput(true, true);
             _tutorialUI.SetInfoLabelText(string.Empty, -1);

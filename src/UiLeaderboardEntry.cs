@@ -27,7 +27,7 @@ public class UiLeaderboardEntry : MonoBehaviour
         playerName.text = entry.userName;
         scoreLabel.text = entry._SCORE.ToString();
 
-        MSingleton<GameData>.Instance.pictureData.GetProfilePicture(entry.externalIds.FB, ApplyUsetProfilePicture);
+        MSingleton<GameData>.Instance.pictureData.GetProfilePicture(entry.externalIds != null ? entry.externalIds.FB : null, ApplyUsetProfilePicture);
     }
     public void ApplyUsetProfilePicture(string uID, Texture2D picture)
     {

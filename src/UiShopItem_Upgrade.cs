@@ -34,6 +34,7 @@ public class UiShopItem_Upgrade: MonoBehaviour
         {
             Debug.LogError("Not enough item upgrade levels ...");
             GameObject.Destroy(gameObject);
+            return;
         }
 
         nameLabel.text = Language.Get(upgradesData[0].name);

@@ -51,6 +51,13 @@ namespace Tests
             Assert.Matches("InfoText: (Magnet|Double score|Mystery box)", Do("wait 0.5", "screen"));
             Do("wait 2");
             Assert.False(laser.isActivated || laser.laserObject.gameObject.activeSelf);
+
+            // The activator sets a human walking 3 units on from where it stands.
+            var human = Put(level.GetDynamicPrefab(PlaceHolderType.NpcHumanA), 17, 0.5f).transform;
+            Vector3 at = human.position;
+            Do("wait 0.6");
+            Assert.Equal(at.y, human.position.y);
+            Assert.InRange(human.position.x, at.x + 0.1f, at.x + 3);
         }
 
         [Fact]
@@ -233,6 +240,10 @@ namespace Tests
             Find<PanelInGame>().OnButtonActivateAbility();
             Assert.Contains("InfoLabel: No Action Points!", Do("wait 0.1", "screen"));
             Assert.True(grabber.CanBeActivated());
+            // The button without the charge check runs it all the same.
+            Find<PanelInGame>().OnButtonActivateAbilityWithoutQuantityCheck();
+            Do("wait 0.1");
+            Assert.False(grabber.CanBeActivated());
         }
     }
 }

@@ -171,6 +171,22 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("isTutorial2Done"));
             Assert.False(Logged("OnPlayerKilled"));
         }
+
+        [Fact]
+        public void ATutorialRunLostAfterAStepTeachesThatStepAgainInTheNextRun()
+        {
+            StartRun(tutorialDone: false);
+            NoMysteryBoxes();
+            WaitFor("Info: Swipe up to jump!");
+            Do("swipe up", "wait 1");
+            Put(Find<DynamicsManager>().GetDynamicPrefab(PlaceHolderType.Laser_A), 3, 0);
+            WaitFor("popup RevivePopup");
+            Do("press OnButtonCancelRevive", "wait 3", "press OnButtonBackToMenu", "wait 1", "press OnBtnClose", "wait 0.5");
+            BreakGlass();
+            WaitFor("Info: Swipe up to jump!");
+            Do("wait 1");
+            Assert.Equal(0, Time.timeScale);
+        }
     }
 
     public class RunRuleTests : RunTest

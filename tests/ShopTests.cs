@@ -133,6 +133,12 @@ namespace Tests
         public void DailyBonusClaimsOncePerPeriod()
         {
             LoginAsGuest();
+            // A claim the server refuses (it lost the session) lets go of the waiting screen; a new login goes on.
+            GameSparks.Core.GameSparksServer.Reset();
+            Do("press OnButtonClaimDailyReward", "wait 1");
+            Assert.DoesNotContain("Please wait", Screen);
+            game.Begin();
+            Do("wait 2", "press OnButtonDeviceLogIn", "wait 3");
             Assert.Contains("DailyBonus: Claim", Screen);
             var before = Data.availableBoxRewards.Select(r => r.ITEM_TYPE).Distinct().ToDictionary(c => c, Owned);
             Do("press OnButtonClaimDailyReward", "wait 1");

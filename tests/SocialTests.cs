@@ -60,6 +60,11 @@ namespace Tests
             Assert.DoesNotContain("Loading", Screen);
             Do("press OnButtonConnect", "wait 0.5");
             Assert.Contains("popup FbLoginBonusPopup", Screen);
+
+            // A Facebook player is offered the invitation instead.
+            GameData.IS_CONNECTED_TO_FACBOOK = true;
+            Do("press OnBtnClose", "wait 0.5", "press OnButtonClose", "wait 0.5", "press OnButtonLeaderboard", "wait 1", "press ShowCategory:FRIENDS");
+            Assert.Contains("[OnButtonInvireFriends]", Screen);
         }
 
         [Fact]

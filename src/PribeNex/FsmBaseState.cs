@@ -32,7 +32,7 @@ namespace PribeNex
         public void AddTransition(FsmTransition transition) {
             // A transition is refused if its ID or its target is already used, so each state has
             // at most one transition per target.
-            var t = _transitions.SingleOrDefault (o => o.ID == transition.ID || o.TatgetState == transition.TatgetState);
+            var t = _transitions.FirstOrDefault (o => o.ID == transition.ID || o.TatgetState == transition.TatgetState);
             if(t != null)
               Debug.LogError(string.Format("Transition {0}, exists",transition.ID));
             else

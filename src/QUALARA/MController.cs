@@ -94,8 +94,10 @@ namespace QUALARA
         {
             if (_currentView != null)
             {
-                _currentView.Hide();
-                return _currentView;
+                MBaseView hiddenView = _currentView;
+                _currentView = null;
+                hiddenView.Hide();
+                return hiddenView;
             }
 
             return null;

@@ -34,6 +34,9 @@ namespace QUALARA
 
         public override void Show()
         {
+            // A hide still running would turn the panel off when it ends.
+            StopCoroutine("HideOverTime");
+            StopCoroutine("HideAnimation");
             // Turned on first, since a coroutine can't start on an inactive object.
             gameObject.SetActive(true);
             isInTransition = true;
