@@ -157,6 +157,11 @@ public class SyreToManager : MonoBehaviour
         Debug.Log("hui = " + adsUrl + adsSettingManager.GetSetting().banner_name);
         WWW www = new WWW(adsUrl + adsSettingManager.GetSetting().banner_name);
         yield return www;
+        // A failed download leaves the state at BannerLoading, so no broken banner is shown.
+        if (www.error != null)
+        {
+            yield break;
+        }
         www.LoadImageIntoTexture(bannerTexture);
 
         bannerAds = Sprite.Create(bannerTexture, new Rect(0, 0, bannerTexture.width, bannerTexture.height),

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class SyreToProgressManager : MonoBehaviour
@@ -73,9 +74,9 @@ public class SyreToProgressManager : MonoBehaviour
 
         if (progressData.closedAds.Find(a => a == adsSetting.id) != null)
         {
-            // Only the day of the month is compared. An ad closed on 5 March is still blocked on 5
-            // April.
-            return progressData.TimeOfAdShowing.Day != GetCurrentDay();
+            // A new day is another day of the month, or a full day gone by: an ad closed on 5
+            // March shows again on 5 April.
+            return progressData.TimeOfAdShowing.Day != GetCurrentDay() || (DateTime.Now - progressData.TimeOfAdShowing).TotalDays >= 1;
         }
 
         return true;
@@ -98,7 +99,7 @@ public class SyreToProgressManager : MonoBehaviour
 
         if (isClosed)
         {
-            if (progressData.TimeOfAdShowing.Day != GetCurrentDay())
+            if (progressData.TimeOfAdShowing.Day != GetCurrentDay() || (DateTime.Now - progressData.TimeOfAdShowing).TotalDays >= 1)
             {
                 return adsSetting;
             }
@@ -207,14 +208,14 @@ public class SyreToProgressManager : MonoBehaviour
 
         /// <summary>
         /// The time is stored as a string because JsonUtility cannot serialize DateTime.
-        /// Convert.ToDateTime parses it back using the current culture.
+        /// It is written and parsed back in the invariant culture, so a locale change can still read it.
         /// </summary>
         [SerializeField] string timeOfAdShowing;
 
         public DateTime TimeOfAdShowing
         {
-            get => Convert.ToDateTime(timeOfAdShowing);
-            set => timeOfAdShowing = value.ToString();
+            get => Convert.ToDateTime(timeOfAdShowing, CultureInfo.InvariantCulture);
+            set => timeOfAdShowing = value.ToString(CultureInfo.InvariantCulture);
         }
 
         public bool waitingForEndOfTheDay;

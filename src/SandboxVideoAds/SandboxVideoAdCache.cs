@@ -102,6 +102,7 @@ namespace SandboxVideoAds
             {
                 Debug.LogError(uwr.error);
                 File.Delete(tmpPath);
+                yield break;
             }
             else
             {
@@ -113,8 +114,7 @@ namespace SandboxVideoAds
                 newVideoDownloadedCallback();
             }
             
-            // Runs after both success and failure. A failing video is retried immediately in an
-            // endless loop.
+            // Runs only after a success. A failed video is tried again on the next Init.
             DownloadAllNotCachedVideos();
         }
 

@@ -116,12 +116,13 @@ namespace SandboxVideoAds
 
             SandboxVideAdSetting ad = null;
             string localPath = null;
+            string previousId = progressData.currentVideoAdId;
 
             // At most one pass over the queue, so this cannot spin forever even when every id
-            // cycles back to the start.
+            // cycles back to the start. The first ad after the current one with a cached video wins.
             for (int i = 0, n = remoteSettingsManager.adsList.Count; i < n; i++)
             {
-                ad = remoteSettingsManager.GetNextSettingAfter(progressData.currentVideoAdId);
+                ad = remoteSettingsManager.GetNextSettingAfter(previousId);
                 if (ad == null)
                 {
                     break;
@@ -129,9 +130,14 @@ namespace SandboxVideoAds
 
 
                 localPath = cache.GetLocalVideoUri(ad.video_name);
+                if (localPath != null)
+                {
+                    break;
+                }
+                previousId = ad.id;
             }
 
-            if (ad == null)
+            if (ad == null || localPath == null)
             {
                 return;
             }

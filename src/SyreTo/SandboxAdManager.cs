@@ -76,11 +76,10 @@ namespace SyreTo
             //Choose one of the ads randomly
             SandboxAdData theChoosenOne = adsWithVideo[Random.Range(0, adsWithVideo.Count)];
 
-            //If we have more than one ad choose a different one from the previous
-            if (adsWithVideo.Count > 1)
+            //If we have more than one game choose a different one from the previous
+            if (adsWithVideo.Select(o => o.bundleID).Distinct().Count() > 1)
             {
-                // Redraws until the pick differs from the last one; with two ads of the same
-                // bundleID this never ends.
+                // Redraws until the pick's game differs from the last one.
                 while (lastPlayedVdo == theChoosenOne.bundleID)
                 {
                     theChoosenOne = adsWithVideo[Random.Range(0, adsWithVideo.Count)];
