@@ -101,11 +101,13 @@ namespace SandboxVideoAds
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 Debug.LogError(uwr.error);
+                uwr.Dispose();
                 File.Delete(tmpPath);
                 yield break;
             }
             else
             {
+                uwr.Dispose();
                 Debug.Log("File successfully downloaded and saved to " + tmpPath);
                 // Copy then delete. File.Copy throws if the target already exists, which stops the
                 // chain of further downloads.

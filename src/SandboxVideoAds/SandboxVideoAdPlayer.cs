@@ -85,8 +85,9 @@ namespace SandboxVideoAds
                 _videoPlayer.url = localPath;
                 
                 _videoPlayer.Prepare();
-                // Handler is attached after Prepare() is called and removed in OnDisable, so a
+                // Handler is attached once, after Prepare() is called, and removed in OnDisable, so a
                 // panel disabled mid-prepare does not play later.
+                _videoPlayer.prepareCompleted -= PlayVideo;
                 _videoPlayer.prepareCompleted += PlayVideo;
             }
             else

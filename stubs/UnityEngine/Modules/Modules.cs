@@ -18,7 +18,7 @@ namespace UnityEngine.Networking
     public class DownloadHandlerFile : DownloadHandler { public DownloadHandlerFile(string path) { } }
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
         public UnityWebRequest(string url, string method) { }
@@ -32,6 +32,7 @@ namespace UnityEngine.Networking
             error = "no network";
             return new UnityWebRequestAsyncOperation();
         }
+        public void Dispose() { }
     }
 }
 
