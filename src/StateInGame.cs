@@ -189,11 +189,11 @@ public class StateInGame : PlayerFsmState, IProgressionObject
             else
             {
                 // Kill stats are recorded only when the obstacle belongs to a named dynamic block.
-                string answerKey = DynamicBlock.GetDynamicBlockNameOfChild(o.transform);
+                string blockName = DynamicBlock.GetDynamicBlockNameOfChild(o.transform);
 
-                if (!string.IsNullOrEmpty(answerKey))
+                if (!string.IsNullOrEmpty(blockName))
                 {
-                    _playerSesionStats.OnPlayerKilled(answerKey);
+                    _playerSesionStats.OnPlayerKilled(blockName);
                 }
 
                 FxManager.Instance.ShakeCamera(ShakeType.OnKilled);
@@ -412,10 +412,10 @@ public class StateInGame : PlayerFsmState, IProgressionObject
         {
             if (c.tag == "Interactive")
             {
-                Destructible de = c.GetComponent<Destructible>();
-                if (de != null)
+                Destructible destructible = c.GetComponent<Destructible>();
+                if (destructible != null)
                 {
-                    de.Consume(_playerSesionStats);
+                    destructible.Consume(_playerSesionStats);
                 }
             }
         }
