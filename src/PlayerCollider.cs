@@ -58,16 +58,16 @@ public class PlayerCollider : MonoBehaviour
 
         if (other.tag == "Interactive")
         {
-            BaseInteractiveObject a = other.GetComponent<BaseInteractiveObject>();
+            BaseInteractiveObject interactiveObject = other.GetComponent<BaseInteractiveObject>();
 
             // Colliders with ignoreDestructive skip Destructible objects entirely, so they are
             // never consumed here.
-            if (a.Type == InteractiveObjectType.Destructible && ignoreDestructive)
+            if (interactiveObject.Type == InteractiveObjectType.Destructible && ignoreDestructive)
             {
                 return;
             }
 
-            playerController.OnCollidedWith(a);
+            playerController.OnCollidedWith(interactiveObject);
         }
     }
 }
