@@ -35,17 +35,17 @@ public class PlayerAnimationController : MonoBehaviour
         // Clears any queued "Bite" trigger so it cannot fire after the position changes.
         _animatorPlayer.ResetTrigger("Bite");
 
-        int v = (int)status;
+        int position = (int)status;
 
         // Colliders take the status as slot index; Killed leaves them where they are.
         colliders.ForEach(o => o.SetNewClolliderSlot(status));
 
-        _animatorPlayer.SetInteger("position", v);
+        _animatorPlayer.SetInteger("position", position);
 
         // The shadow animator may not be ready yet, so it is updated only once initialized.
         if (_animatorPlayerShadow.isInitialized)
         {
-            _animatorPlayerShadow.SetInteger("position", v);
+            _animatorPlayerShadow.SetInteger("position", position);
         }
     }
 
