@@ -16,7 +16,7 @@ public class DynamicBlock : MonoBehaviour
     {
         // Registered in Awake and removed in OnDestroy, so a pooled or inactive block still drops
         // its rage item when rage mode starts.
-        QuickCall<OnRageModeActivated>.RegisterListener(OnBoostActivated);
+        QuickCall<OnRageModeActivated>.RegisterListener(OnRageModeActivated);
     }
 
     public void InitBlock(DynamicsManager dynamicManager)
@@ -104,7 +104,7 @@ public class DynamicBlock : MonoBehaviour
         transform.position = basePositionIContainer;
     }
 
-    private void OnBoostActivated(OnRageModeActivated o)
+    private void OnRageModeActivated(OnRageModeActivated o)
     {
         if (_currentRageModeItem != null)
         {
@@ -114,7 +114,7 @@ public class DynamicBlock : MonoBehaviour
 
     private void OnDestroy()
     {
-        QuickCall<OnRageModeActivated>.RemoveListner(OnBoostActivated);
+        QuickCall<OnRageModeActivated>.RemoveListner(OnRageModeActivated);
     }
 
     public static string GetDynamicBlockNameOfChild(Transform childOfDynamicBlock)
