@@ -39,7 +39,7 @@ public class DynamicBlock : MonoBehaviour
             {
                 var pref = dynamicManager.GetDynamicPrefab(i.objectType);
                 // Keeps the prefab's own rotation, not the placeholder's.
-                var obj = (Instantiate(pref, i.transform.position, pref.transform.rotation)) as GameObject;
+                var obj = Instantiate(pref, i.transform.position, pref.transform.rotation);
                 obj.transform.SetParent(i.transform);
                 obj.transform.localPosition = Vector3.zero;
             }
