@@ -24,16 +24,16 @@ public class EnviroManager : MSingleton<EnviroManager>, IPlayerMovementUpdate
         // and the later calls fail.
         Object[] enviroBlocks = Resources.LoadAll("Enviro");
         GameObject enviroContainer = new GameObject("EnviroContainer");
-        float startScenePosX = 0.0f;
+        float startScenePosY = 0.0f;
 
         foreach (Object enviroBlock in enviroBlocks)
         {
             // Parks blocks at x = -200, stacked 20 apart on y (0, 20, 40...), so they stay off
             // screen apart.
-            Vector3 startPos = new Vector3(-200, startScenePosX);
+            Vector3 startPos = new Vector3(-200, startScenePosY);
             GameObject m_obj = Instantiate(enviroBlock, startPos, Quaternion.identity) as GameObject;
             m_obj.transform.SetParent(enviroContainer.transform);
-            startScenePosX += 20;
+            startScenePosY += 20;
             EnviroBlock enviroPattern = m_obj.GetComponent<EnviroBlock>();
             enviroPattern.basePositionInContainer = startPos;
             _freeEnviroPatterns.Add(enviroPattern);
