@@ -8,7 +8,7 @@ public class PowerupMagnet : BaseSinglePowerup
     {
         _magnetCollider = GetComponent<CircleCollider2D>();
         // 1.3 is the normal pickup radius, and Deactivate restores it.
-        _magnetCollider.radius = 1.3f;
+        _magnetCollider.radius = ConstData.MAGNET_SIZE_DISABLED;
     }
 
     public override SinglePowerupType Type => SinglePowerupType.Magnet;
@@ -18,12 +18,12 @@ public class PowerupMagnet : BaseSinglePowerup
         QuickCall<OnBoostActivated>.Invoke(new OnBoostActivated());
         base.Activate();
         // Set after base.Activate; during the powerup the radius becomes 3.5.
-        _magnetCollider.radius = 3.5f;
+        _magnetCollider.radius = ConstData.MAGNET_SIZE_ENABLED;
     }
 
     public override void Deactivate()
     {
         base.Deactivate();
-        _magnetCollider.radius = 1.3f;
+        _magnetCollider.radius = ConstData.MAGNET_SIZE_DISABLED;
     }
 }
