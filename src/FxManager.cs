@@ -131,7 +131,7 @@ public class FxManager : MSingleton<FxManager>, IProgressionObject
         var m = windFx.emission;
         // Fixed rocket wind rate; the next ApplyProgression call sets it back to the progression
         // rate.
-        m.rateOverTime = 40;
+        m.rateOverTime = ConstData.ROCKET_MODE_WIND_RATE;
     }
 
     public void OnRocketDeactivated()
