@@ -73,7 +73,7 @@ public class PowerupBlue : TimeBasedPowerup
 		SoundManager.Instance.PauseSingleFx(E_SFX_Single.RocketLoop);
 		SoundManager.Instance.PlaySingleSfx(E_SFX_Single.HitGround);
 		// Sets gravity to a fixed value on exit rather than restoring whatever it was before.
-		Physics2D.gravity = new Vector2(0f, -55f);
+		Physics2D.gravity = new Vector2(0f, ConstData.DEFAULT_GRAVITY);
 		FxManager.Instance.OnRocketDeactivated();
 		inGameFsmState.DeactivateLaser();
 		_progressionManager.ResumeProgression();

@@ -71,7 +71,7 @@ public class PowerupLaser : BaseRageModePowerup
         SoundManager.Instance.PauseSingleFx(E_SFX_Single.RocketLoop);
         SoundManager.Instance.PlaySingleSfx(E_SFX_Single.HitGround);
         // Gravity is set back to a fixed value on every deactivation.
-        Physics2D.gravity = new Vector2(0, -55);
+        Physics2D.gravity = new Vector2(0, ConstData.DEFAULT_GRAVITY);
         FxManager.Instance.OnRocketDeactivated();
         inGameFsmState.DeactivateLaser();
         _progressionManager.ResumeProgression();
