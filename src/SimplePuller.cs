@@ -26,7 +26,7 @@ public class SimplePuller : MonoBehaviour
 
         for (int i = 0; i < size; i++)
         {
-            GameObject go = Instantiate(toSpawn, new Vector3(xPullPosition, -100 + spawnHeightOffset, 0), Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(toSpawn, new Vector3(xPullPosition, -100 + spawnHeightOffset, 0), Quaternion.identity);
             go.transform.SetParent(this.transform);
 
          
