@@ -33,11 +33,11 @@ public class SfxVoice : MonoBehaviour
         }
 
         // SingleOrDefault throws if two entries share a type; an unknown type plays nothing.
-        var tmp = clips.SingleOrDefault(o => o.type == type);
+        var voiceData = clips.SingleOrDefault(o => o.type == type);
 
-        if (tmp != null)
+        if (voiceData != null)
         {
-            source.clip = tmp.clip;
+            source.clip = voiceData.clip;
             source.volume = volume;
             source.Play(0);
         }
@@ -47,11 +47,11 @@ public class SfxVoice : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
 
-        var tmp = clips.SingleOrDefault(o => o.type == type);
+        var voiceData = clips.SingleOrDefault(o => o.type == type);
 
-        if (tmp != null)
+        if (voiceData != null)
         {
-            source.clip = tmp.clip;
+            source.clip = voiceData.clip;
             source.volume = volume;
             source.Play(0);
         }
