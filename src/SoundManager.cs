@@ -79,20 +79,20 @@ public class SoundManager : MonoBehaviour
         var currentSkinId = MSingleton<GameData>.Instance.skinManagement.currentSkinID;
         // Looks first for a track made for the current skin, comparing the enum name with the skin
         // id, then falls back to the default-skin track.
-        var m = sfxMusic.SingleOrDefault(o => o.type == type && o.forSkin.ToString() == currentSkinId);
+        var music = sfxMusic.SingleOrDefault(o => o.type == type && o.forSkin.ToString() == currentSkinId);
 
-        if(m == null)
+        if(music == null)
         {
-            m = sfxMusic.SingleOrDefault(o => o.type == type && o.forSkin == SkinCode._SKIN_DEFAULT);
+            music = sfxMusic.SingleOrDefault(o => o.type == type && o.forSkin == SkinCode._SKIN_DEFAULT);
         }
 
-        if (m != null)
+        if (music != null)
         {
             if(_currentMusic != null)
             {
                 // Asking for the type already playing does nothing, even if the skin-specific
                 // choice is different.
-                if(m.type == _currentMusic.type)
+                if(music.type == _currentMusic.type)
                 {
                     return;
                 }
@@ -101,9 +101,9 @@ public class SoundManager : MonoBehaviour
             }
 
             // Keeps SwitchAmbient's index in line with the track actually playing.
-            currentAmbientID = sfxMusic.IndexOf(m);
+            currentAmbientID = sfxMusic.IndexOf(music);
 
-            _currentMusic = m;
+            _currentMusic = music;
             _currentMusic.Play();
         }
     }
