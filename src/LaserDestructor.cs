@@ -28,8 +28,7 @@ public class LaserDestructor : MonoBehaviour
 		// through untouched.
 		if (interactiveObj.Type == InteractiveObjectType.Destructible)
 		{
-			Vector3 objPosition = interactiveObj.transform.position;
-			FxManager.Instance.CreateSimplePulledFx(PullType.RandomMeat, objPosition);
+			FxManager.Instance.CreateSimplePulledFx(PullType.RandomMeat, interactiveObj.transform.position);
 			interactiveObj.Consume(_playerSesionStats);
 		}
 		else if (interactiveObj.Type == InteractiveObjectType.Obstacle)

@@ -26,8 +26,7 @@ public class PoweupObjectDestructor : MonoBehaviour
 
         if (targetObject.Type == InteractiveObjectType.Destructible)
         {
-            var pos = targetObject.transform.position;
-            FxManager.Instance.CreateSimplePulledFx(PullType.RandomMeat, pos);
+            FxManager.Instance.CreateSimplePulledFx(PullType.RandomMeat, targetObject.transform.position);
             targetObject.Consume(_playerSesionStats);
         }
         else if (targetObject.Type == InteractiveObjectType.Obstacle)
