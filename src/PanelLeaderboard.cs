@@ -159,7 +159,7 @@ public class PanelLeaderboard : MView<UiPanelType>
 
     private void OnFriendlListDownloaded(GetLeaderBoardDataResponse data)
     {
-        CategoryTab global = this.categories.SingleOrDefault(o => o.id == "FRIENDS");
+        CategoryTab friends = this.categories.SingleOrDefault(o => o.id == "FRIENDS");
         this.friendIndicator.SetActive(false);
         if (!data.success)
         {
@@ -168,7 +168,7 @@ public class PanelLeaderboard : MView<UiPanelType>
 
         foreach (LeaderboardEntry entry in data.leaderboard)
         {
-            GameObject listEntry = Instantiate(this.listEntryPrefab, global.listContainer);
+            GameObject listEntry = Instantiate(this.listEntryPrefab, friends.listContainer);
             listEntry.GetComponent<UiLeaderboardEntry>().Init(entry);
             this._allLeaderboardEntries.Add(listEntry);
         }
