@@ -64,9 +64,9 @@ public class PanelShop : MView<UiPanelType>
         // The Mystery Box row is added only if the shop offers it.
         if (mysteryboxItem != null)
         {
-            var o = Instantiate(this.mysteryBoxShopItem, this.listContainer);
-            this._allCreatedItems.Add(o);
-            o.GetComponent<UiShopItem_MysteryBox>().Init(mysteryboxItem);
+            var createdItem = Instantiate(this.mysteryBoxShopItem, this.listContainer);
+            this._allCreatedItems.Add(createdItem);
+            createdItem.GetComponent<UiShopItem_MysteryBox>().Init(mysteryboxItem);
         }
 
         // Single use items
@@ -74,25 +74,25 @@ public class PanelShop : MView<UiPanelType>
 
         foreach (ShopInventory.ShopItem singleUseItem in singleUseItems)
         {
-            var o = Instantiate(this.singleUsePrefab, this.listContainer);
-            this._allCreatedItems.Add(o);
-            o.GetComponent<UiShopItem_SingleUse>().Init(singleUseItem);
+            var createdItem = Instantiate(this.singleUsePrefab, this.listContainer);
+            this._allCreatedItems.Add(createdItem);
+            createdItem.GetComponent<UiShopItem_SingleUse>().Init(singleUseItem);
         }
 
         // Magnet upgrades
         var magnetUpgrades = shop.availableItems.Where(o => o.tag == ConstData.ITEM_CODES[InventoryItem.Magnet]).OrderBy(o => o.currencyPrice).ToList();
         {
-            var o = Instantiate(this.upgradePowerupPrefab, this.listContainer);
-            this._allCreatedItems.Add(o);
-            o.GetComponent<UiShopItem_Upgrade>().Init(magnetUpgrades);
+            var createdItem = Instantiate(this.upgradePowerupPrefab, this.listContainer);
+            this._allCreatedItems.Add(createdItem);
+            createdItem.GetComponent<UiShopItem_Upgrade>().Init(magnetUpgrades);
         }
 
         // x2score upgrades
         var x2scoreUpgrades = shop.availableItems.Where(o => o.tag == ConstData.ITEM_CODES[InventoryItem.x2score]).OrderBy(o => o.currencyPrice).ToList();
         {
-            var o = Instantiate(this.upgradePowerupPrefab, this.listContainer);
-            this._allCreatedItems.Add(o);
-            o.GetComponent<UiShopItem_Upgrade>().Init(x2scoreUpgrades);
+            var createdItem = Instantiate(this.upgradePowerupPrefab, this.listContainer);
+            this._allCreatedItems.Add(createdItem);
+            createdItem.GetComponent<UiShopItem_Upgrade>().Init(x2scoreUpgrades);
         }
 
         // rocket upgrades
@@ -100,25 +100,25 @@ public class PanelShop : MView<UiPanelType>
         {
             // Rocket, laser and robo use the rage mode prefab but the same UiShopItem_Upgrade
             // component.
-            var o = Instantiate(this.upgradeRageModePrefab, this.listContainer);
-            this._allCreatedItems.Add(o);
-            o.GetComponent<UiShopItem_Upgrade>().Init(rocketUpgrades);
+            var createdItem = Instantiate(this.upgradeRageModePrefab, this.listContainer);
+            this._allCreatedItems.Add(createdItem);
+            createdItem.GetComponent<UiShopItem_Upgrade>().Init(rocketUpgrades);
         }
 
         // laser upgrades
         var laserUpgrades = shop.availableItems.Where(o => o.tag == ConstData.ITEM_CODES[InventoryItem.Laser]).OrderBy(o => o.currencyPrice).ToList();
         {
-            var o = Instantiate(this.upgradeRageModePrefab, this.listContainer);
-            this._allCreatedItems.Add(o);
-            o.GetComponent<UiShopItem_Upgrade>().Init(laserUpgrades);
+            var createdItem = Instantiate(this.upgradeRageModePrefab, this.listContainer);
+            this._allCreatedItems.Add(createdItem);
+            createdItem.GetComponent<UiShopItem_Upgrade>().Init(laserUpgrades);
         }
 
         // robo upgrades
         var roboUpgrades = shop.availableItems.Where(o => o.tag == ConstData.ITEM_CODES[InventoryItem.RoboRex]).OrderBy(o => o.currencyPrice).ToList();
         {
-            var o = Instantiate(this.upgradeRageModePrefab, this.listContainer);
-            this._allCreatedItems.Add(o);
-            o.GetComponent<UiShopItem_Upgrade>().Init(roboUpgrades);
+            var createdItem = Instantiate(this.upgradeRageModePrefab, this.listContainer);
+            this._allCreatedItems.Add(createdItem);
+            createdItem.GetComponent<UiShopItem_Upgrade>().Init(roboUpgrades);
         }
 
         // IAP items are fixed scene objects, so they are re-initialized, not instantiated, and
