@@ -100,14 +100,14 @@ public class PanelGameOver : MView<UiPanelType>
     /// The server's coin and token totals replace the local values; the friend leaderboard is only
     /// fetched after a successful save.
     /// </summary>
-    private void OnGameSessionResultSaved(OnGameOverResponse o)
+    private void OnGameSessionResultSaved(OnGameOverResponse response)
     {
-        if (o.success)
+        if (response.success)
         {
-            var dic = new Dictionary<string, int>();
-            dic.Add("_COINS", o.CurrentCoins);
-            dic.Add("_TOKENS", o.CurrentTokens);
-            GameData.Instance.SetCurrencies(dic);
+            var currencies = new Dictionary<string, int>();
+            currencies.Add("_COINS", response.CurrentCoins);
+            currencies.Add("_TOKENS", response.CurrentTokens);
+            GameData.Instance.SetCurrencies(currencies);
 
             if (GameData.IS_CONNECTED_TO_FACBOOK)
                 BackendController.Instance.GetFriendLeaderBoard(OnFrienseaderboardDownloaded);
