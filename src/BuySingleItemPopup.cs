@@ -154,10 +154,10 @@ public class BuySingleItemPopup : BasePopup
     /// </summary>
     private void PlaySound(string code)
     {
-        var shouldPlay = sounds.SingleOrDefault(o => o.shortCode == code);
-        if (shouldPlay != null)
+        var sound = sounds.SingleOrDefault(o => o.shortCode == code);
+        if (sound != null)
         {
-            shouldPlay.PlayRandom();
+            sound.PlayRandom();
         }
     }
 }
