@@ -36,10 +36,10 @@ public class OpenMessagePopup : BasePopup
 
         // SingleOrDefault throws if two templates share a type, so each type must appear at most
         // once in availableMessageTemplates.
-        var bestTemplate = MSingleton<GameData>.Instance.availableMessageTemplates.SingleOrDefault(o => o.templateType == _socialMessageData.type);
-        if (bestTemplate != null)
+        var template = MSingleton<GameData>.Instance.availableMessageTemplates.SingleOrDefault(o => o.templateType == _socialMessageData.type);
+        if (template != null)
         {
-            var uiTemplate = Instantiate(bestTemplate, messageTemplateContainer);
+            var uiTemplate = Instantiate(template, messageTemplateContainer);
             uiTemplate.Init(_socialMessageData.message);
         }
         else
