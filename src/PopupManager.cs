@@ -81,8 +81,8 @@ public class PopupManager : MSingleton<PopupManager>
         {
             // Instantiates the prefab under the container; Show is called on the new copy, never
             // on the prefab.
-            GameObject container = Instantiate(popup, popupContainer).gameObject;
-            BasePopup item = container.GetComponent<BasePopup>();
+            GameObject popupObject = Instantiate(popup, popupContainer).gameObject;
+            BasePopup item = popupObject.GetComponent<BasePopup>();
             item.Show(data, this);
         }
         else
