@@ -33,7 +33,7 @@ public class InitController : MonoBehaviour
     {
         // Polls once per second; after 10 failed checks (about 10 s) an error popup is shown and
         // the flow stops.
-        int timeout = 10;
+        int timeout = ConstData.INITIALIZE_BACKEND_TIMEOUT;
         while (!BackendController.Instance.backendAvailable)
         {
             yield return new WaitForSeconds(1f);

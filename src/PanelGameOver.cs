@@ -184,7 +184,7 @@ public class PanelGameOver : MView<UiPanelType>
     private static IEnumerator AnimateCounter(Text text, int from, int to)
     {
         float startTime = Time.realtimeSinceStartup;
-        float overTime = 0.8f;
+        float overTime = ConstData.UI_SCORE_ANIMATION_TIME;
         while (Time.realtimeSinceStartup < startTime + overTime)
         {
             text.text = ((int) Mathf.Lerp(from, to, (Time.realtimeSinceStartup - startTime) / overTime)).ToString();

@@ -54,7 +54,7 @@ public class UiManager : MController<UiPanelType>
     {
         int gameCounter = PlayerPrefs.GetInt("RateUsCounter", 0);
         // Show popup
-        if (gameCounter == 20)
+        if (gameCounter == ConstData.SHOW_RATEUS_POPUP_AFTER)
         {
             PopupManager.Instance.CreatePopup(PopupType.RateUs, new RateUsPopupData());
         }
