@@ -160,9 +160,7 @@ public class PanelInGame : MView<UiPanelType>
     
     public GameObject CreateRocketIndicator(int slot)
     {
-        GameObject indicator =  Instantiate(rocketIndicatorPrefab, rocketIndicatorSlots[slot]);
-
-        return indicator;
+        return Instantiate(rocketIndicatorPrefab, rocketIndicatorSlots[slot]);
     }
 
     public void SetAbilityIcon(Sprite icon)

@@ -31,8 +31,7 @@ public class UiManager : MController<UiPanelType>
     /// </summary>
     public T GetPanel<T>(UiPanelType panelType) where T : MView<UiPanelType>
     {
-        var panel = panels.SingleOrDefault(o => o.Type == panelType) as T;
-        return panel;
+        return panels.SingleOrDefault(o => o.Type == panelType) as T;
     }
 
     private void OnGameStartedMessage(OnGameStartedMessage o)

@@ -86,8 +86,7 @@ namespace QUALARA
         /// </summary>
         private MView<T> GetPanel(T panelType)
         {
-            MView<T> panel = panels.SingleOrDefault(o => EqualityComparer<T>.Default.Equals(o.Type, panelType));
-            return panel;
+            return panels.SingleOrDefault(o => EqualityComparer<T>.Default.Equals(o.Type, panelType));
         }
 
         public override MBaseView HideCurrentPanel()
