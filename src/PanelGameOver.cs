@@ -100,14 +100,14 @@ public class PanelGameOver : MView<UiPanelType>
     /// The server's coin and token totals replace the local values; the friend leaderboard is only
     /// fetched after a successful save.
     /// </summary>
-    private void OnGameSessionResultSaved(OnGameOverResponse o)
+    private void OnGameSessionResultSaved(OnGameOverResponse response)
     {
-        if (o.success)
+        if (response.success)
         {
-            var dic = new Dictionary<string, int>();
-            dic.Add("_COINS", o.CurrentCoins);
-            dic.Add("_TOKENS", o.CurrentTokens);
-            GameData.Instance.SetCurrencies(dic);
+            var currencies = new Dictionary<string, int>();
+            currencies.Add("_COINS", response.CurrentCoins);
+            currencies.Add("_TOKENS", response.CurrentTokens);
+            GameData.Instance.SetCurrencies(currencies);
 
             if (GameData.IS_CONNECTED_TO_FACBOOK)
                 BackendController.Instance.GetFriendLeaderBoard(OnFrienseaderboardDownloaded);
@@ -184,7 +184,7 @@ public class PanelGameOver : MView<UiPanelType>
     private static IEnumerator AnimateCounter(Text text, int from, int to)
     {
         float startTime = Time.realtimeSinceStartup;
-        float overTime = 0.8f;
+        float overTime = ConstData.UI_SCORE_ANIMATION_TIME;
         while (Time.realtimeSinceStartup < startTime + overTime)
         {
             text.text = ((int) Mathf.Lerp(from, to, (Time.realtimeSinceStartup - startTime) / overTime)).ToString();

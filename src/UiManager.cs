@@ -31,8 +31,7 @@ public class UiManager : MController<UiPanelType>
     /// </summary>
     public T GetPanel<T>(UiPanelType panelType) where T : MView<UiPanelType>
     {
-        var panel = panels.SingleOrDefault(o => o.Type == panelType) as T;
-        return panel;
+        return panels.SingleOrDefault(o => o.Type == panelType) as T;
     }
 
     private void OnGameStartedMessage(OnGameStartedMessage o)
@@ -54,7 +53,7 @@ public class UiManager : MController<UiPanelType>
     {
         int gameCounter = PlayerPrefs.GetInt("RateUsCounter", 0);
         // Show popup
-        if (gameCounter == 20)
+        if (gameCounter == ConstData.SHOW_RATEUS_POPUP_AFTER)
         {
             PopupManager.Instance.CreatePopup(PopupType.RateUs, new RateUsPopupData());
         }
