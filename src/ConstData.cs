@@ -92,9 +92,8 @@ public sealed class ConstData : MonoBehaviour
     public const string BONUS_FB_100_FRIENDS 		= "bonus_100_friends";
 
 	/// <summary>
-	/// Resolves to 1, 5, 10, 20, 50, 100, matching the BONUS_FB_*_FRIENDS keys; changing
-	/// INITIALIZE_BACKEND_TIMEOUT or SHOW_RATEUS_POPUP_AFTER also moves the 10 and 20 thresholds.
+	/// The friend counts of the BONUS_FB_*_FRIENDS keys, in the same order.
 	/// </summary>
-	public static int[] BONUS_FB_FRIENDS = {1, 5, INITIALIZE_BACKEND_TIMEOUT, SHOW_RATEUS_POPUP_AFTER, 50, 100};
+	public static int[] BONUS_FB_FRIENDS = {1, 5, 10, 20, 50, 100};
 
 }
