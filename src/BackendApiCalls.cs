@@ -510,11 +510,11 @@ public class BackendApiCalls : MonoBehaviour
     /// The parameters are amounts to consume, and the local balances are replaced with the totals
     /// the server returns.
     /// </summary>
-    public static void ConsumeCurrency(int coinsToAdd, int tokensToAdd)
+    public static void ConsumeCurrency(int coinsToConsume, int tokensToConsume)
     {
         new LogEventRequest().SetEventKey("_CONSUME_CURRENCY")
-        .SetEventAttribute("_COINS_TO_CONSUME", coinsToAdd)
-        .SetEventAttribute("_TOKENS_TO_CONSUME", tokensToAdd)
+        .SetEventAttribute("_COINS_TO_CONSUME", coinsToConsume)
+        .SetEventAttribute("_TOKENS_TO_CONSUME", tokensToConsume)
         .Send((response) =>
         {
             if (!response.HasErrors)
