@@ -201,12 +201,12 @@ public class BackendApiCalls : MonoBehaviour
                         // real version number.
                         accountDetailsResponse.backedVersion = response.ScriptData.GetInt("backedVersion").GetValueOrDefault(-1);
 
-                        foreach (string item in ConstData.CURRENCIES)
+                        foreach (string currency in ConstData.CURRENCIES)
                         {
                             // Every currency in ConstData.CURRENCIES gets a key, and one the
                             // server omits is stored as 0. The dictionary Add throws if CURRENCIES
                             // holds a duplicate.
-                            accountDetailsResponse.currencies.Add(item, (int)(response.Currencies.GetNumber(item).GetValueOrDefault(0)));
+                            accountDetailsResponse.currencies.Add(currency, (int)(response.Currencies.GetNumber(currency).GetValueOrDefault(0)));
                         }
 
                         foreach (KeyValuePair<string, object> item in response.VirtualGoods.BaseData)
@@ -266,14 +266,14 @@ public class BackendApiCalls : MonoBehaviour
                         // Only the first currency in CURRENCIES order with a nonzero cost is kept.
                         // An item priced in several currencies shows just that one, and an item
                         // with no cost gets currencyCode "" and price 0.
-                        foreach (string item2 in ConstData.CURRENCIES)
+                        foreach (string currency in ConstData.CURRENCIES)
                         {
-                            long temp = item.CurrencyCosts.GetNumber(item2).GetValueOrDefault(0);
+                            long cost = item.CurrencyCosts.GetNumber(currency).GetValueOrDefault(0);
 
-                            if (temp != 0)
+                            if (cost != 0)
                             {
-                                currencyCode = item2;
-                                currencyPrice = (int)temp;
+                                currencyCode = currency;
+                                currencyPrice = (int)cost;
                                 break;
                             }
                         }
