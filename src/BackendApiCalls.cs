@@ -613,11 +613,11 @@ public class BackendApiCalls : MonoBehaviour
 
         request.Send((topListResponse) =>
         {
-            GetLeaderBoardDataResponse userData = new GetLeaderBoardDataResponse();
+            GetLeaderBoardDataResponse result = new GetLeaderBoardDataResponse();
 
             if (!topListResponse.HasErrors)
             {
-                userData.success = true;
+                result.success = true;
 
                 LeaderboardEntry userEntry = null;
                 foreach (var item in topListResponse.Data)
@@ -633,7 +633,7 @@ public class BackendApiCalls : MonoBehaviour
                 foreach (var leaderboarEntry in topListResponse.First)
                 {
                     LeaderboardEntry leaderboardEntry = JsonUtility.FromJson<LeaderboardEntry>(leaderboarEntry.JSONString);
-                    userData.leaderboard.Add(leaderboardEntry);
+                    result.leaderboard.Add(leaderboardEntry);
                 }
 
                 // The caller's row is appended only when the rank falls past the top `count`, and
@@ -642,42 +642,42 @@ public class BackendApiCalls : MonoBehaviour
                 // entries.
                 if (userEntry != null && userEntry.rank > count)
                 {
-                    userData.leaderboard.Add(null);
-                    userData.leaderboard.Add(userEntry);
+                    result.leaderboard.Add(null);
+                    result.leaderboard.Add(userEntry);
                 }
 
                 if (includeLastPlayer)
                 {
-                    LeaderboardEntry userEntry2 = null;
+                    LeaderboardEntry lastPlayerEntry = null;
 
                     if (topListResponse.Last != null && topListResponse.Last.FirstOrDefault() != null)
                     {
-                        userEntry2 = JsonUtility.FromJson<LeaderboardEntry>(topListResponse.Last.First().JSONString);
+                        lastPlayerEntry = JsonUtility.FromJson<LeaderboardEntry>(topListResponse.Last.First().JSONString);
                     }
 
                     // Skipped when the list is empty, or when the last player is already the final
                     // row, for example when the board holds fewer than `count` entries.
-                    if (userEntry2 != null && userData.leaderboard.Count > 0 && userData.leaderboard.Last().rank != userEntry2.rank)
+                    if (lastPlayerEntry != null && result.leaderboard.Count > 0 && result.leaderboard.Last().rank != lastPlayerEntry.rank)
                     {
 
                         // A null gap marker goes in only when ranks are not consecutive. Example:
                         // final row rank 57 and last player rank 58 get no gap, while 57 and 90
                         // get a null between them.
-                        if (userData.leaderboard.Last().rank + 1 < userEntry2.rank)
+                        if (result.leaderboard.Last().rank + 1 < lastPlayerEntry.rank)
                         {
-                            userData.leaderboard.Add(null);
+                            result.leaderboard.Add(null);
                         }
 
-                        userData.leaderboard.Add(userEntry2);
+                        result.leaderboard.Add(lastPlayerEntry);
                     }
                 }
 
-                callback(userData);
+                callback(result);
             }
             else
             {
-                userData.success = false;
-                callback(userData);
+                result.success = false;
+                callback(result);
             }
         });
     }
