@@ -80,9 +80,9 @@ public class BackendController : MSingleton<BackendController>
         BackendApiCalls.SetNewUserName(newDisplayName, OnUserDisplaySetDone);
     }
 
-    private void OnUserDisplaySetDone(ChangeNameResponse o)
+    private void OnUserDisplaySetDone(ChangeNameResponse response)
     {
-        if (o.success)
+        if (response.success)
         {
             GetAccountDetails();
         }
@@ -159,13 +159,13 @@ public class BackendController : MSingleton<BackendController>
 
     public void UpdateLastTournamentWiner(Action callback)
     {
-        BackendController.Instance.GetLastFinishedTournament(TournamentNames.daily, (o) =>
+        BackendController.Instance.GetLastFinishedTournament(TournamentNames.daily, (response) =>
         {
             // The stored winner is only replaced when the tournament and its winner are both
             // present; otherwise the old value stays.
-            if (o.tournament != null && o.tournament.winner != null)
+            if (response.tournament != null && response.tournament.winner != null)
             {
-                GameData.Instance.lastTournamentWinner = o.tournament.winner;
+                GameData.Instance.lastTournamentWinner = response.tournament.winner;
             }
             if (callback != null)
             {
