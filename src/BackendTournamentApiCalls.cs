@@ -138,11 +138,11 @@ public class Tournament
 
     public int GetRealRemainingSeconds()
     {
-        TimeSpan timePassedFromReceiveScoreData = DateTime.Now - receiveTournamentDate;
+        TimeSpan timePassedFromReceiveTournamentData = DateTime.Now - receiveTournamentDate;
         // The server countdown is aged by the time since receipt. For example, 300 remaining
         // seconds minus 120 elapsed gives 180. The result is clamped at 0 once the tournament has
         // ended.
-        int secondsStillRemaining = (int)(remainingSeconds - timePassedFromReceiveScoreData.TotalSeconds);
+        int secondsStillRemaining = (int)(remainingSeconds - timePassedFromReceiveTournamentData.TotalSeconds);
         if (secondsStillRemaining < 0)        
             secondsStillRemaining = 0;
         return secondsStillRemaining;
