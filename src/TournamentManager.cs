@@ -67,8 +67,7 @@ public class TournamentManager : MSingleton<TournamentManager>
             tournament = tournamentData.tournament;
 
             // fetch the leader board
-            string leaderboardId = null;
-            leaderboardId = tournamentData.tournament.leaderboardId;
+            string leaderboardId = tournamentData.tournament.leaderboardId;
 
             // The leaderboard request runs alongside the previous-result check below, and neither
             // waits for the other.
@@ -85,10 +84,10 @@ public class TournamentManager : MSingleton<TournamentManager>
                     else
                         leader = leaderboardData.leaderboard[0];
 
-                    TournamentButton t = FindObjectOfType<TournamentButton>();
+                    TournamentButton tournamentButton = FindObjectOfType<TournamentButton>();
 
-                    if (t != null)
-                        t.SetLeader(leader);
+                    if (tournamentButton != null)
+                        tournamentButton.SetLeader(leader);
 
                     return;
                 });
