@@ -12,10 +12,10 @@ public class Listener
     public readonly object Instance;
 
 
-    public Listener(Delegate handler, Type mtype, object instance)
+    public Listener(Delegate handler, Type messageType, object instance)
     {
         Handler = handler;
-        MessageType = mtype;
+        MessageType = messageType;
         Instance = instance;
     }
 }
@@ -37,7 +37,7 @@ public static class QuickCall<T>
 
         }
     }
-    public static void Invoke(T oType)
+    public static void Invoke(T message)
     {
         // Listeners are copied first, so a handler can add or remove listeners during dispatch
         // without disturbing the loop.
@@ -45,7 +45,7 @@ public static class QuickCall<T>
 
         for (int i = 0; i < targetlisteners.Length; i++)
         {
-            Invoke(targetlisteners[i].Handler, oType);
+            Invoke(targetlisteners[i].Handler, message);
         }
 
     }
