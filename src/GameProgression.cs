@@ -20,11 +20,11 @@ public class GameProgression : MonoBehaviour
         {
             // GetComponents returns an empty array, not null, so the error branch never runs;
             // objects with no such component are quietly skipped.
-            IProgressionObject[] c = o.GetComponents<IProgressionObject>();
+            IProgressionObject[] components = o.GetComponents<IProgressionObject>();
 
-            if (c != null)
+            if (components != null)
             {
-                _componentsToUpdate.AddRange(c);
+                _componentsToUpdate.AddRange(components);
             }
             else
             {
