@@ -24,14 +24,14 @@ public class SocialMessageManager : MSingleton<SocialMessageManager>
     [ContextMenu("TestMessage")]
     void TestMessage()
     {
-        var t = new GetMessageListResponse();
-        t.messages = new List<SocialMessage>();
-        t.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Default, "55 666")) });
-        t.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Standard_A, "71 666")) });
-        t.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Default, "77 666")) });
-        t.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Standard_A, "15 666")) });
-        t.success = true;
-        OnMessageCountUpdated(t);
+        var response = new GetMessageListResponse();
+        response.messages = new List<SocialMessage>();
+        response.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Default, "55 666")) });
+        response.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Standard_A, "71 666")) });
+        response.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Default, "77 666")) });
+        response.messages.Add(new SocialMessage() { who = "Kawałek gówna", message = JsonUtility.ToJson(new SocialMessageData(SocialMessageTemplateType.Standard_A, "15 666")) });
+        response.success = true;
+        OnMessageCountUpdated(response);
     }
 
     void OnMessageCountUpdated(GetMessageListResponse data)
@@ -63,9 +63,9 @@ public class SocialMessageManager : MSingleton<SocialMessageManager>
         // backend.
         var toRemove = currentMessages.Where(o => ids.Contains(o.messageId)).ToList();
 
-        foreach (var i in toRemove)
+        foreach (var message in toRemove)
         {
-            currentMessages.Remove(i);
+            currentMessages.Remove(message);
         }
 
         messageCountLabels.ForEach(o => o.AddValue(currentMessages.Count));
