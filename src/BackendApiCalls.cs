@@ -201,12 +201,12 @@ public class BackendApiCalls : MonoBehaviour
                         // real version number.
                         accountDetailsResponse.backedVersion = response.ScriptData.GetInt("backedVersion").GetValueOrDefault(-1);
 
-                        foreach (string item in ConstData.CURRENCIES)
+                        foreach (string currency in ConstData.CURRENCIES)
                         {
                             // Every currency in ConstData.CURRENCIES gets a key, and one the
                             // server omits is stored as 0. The dictionary Add throws if CURRENCIES
                             // holds a duplicate.
-                            accountDetailsResponse.currencies.Add(item, (int)(response.Currencies.GetNumber(item).GetValueOrDefault(0)));
+                            accountDetailsResponse.currencies.Add(currency, (int)(response.Currencies.GetNumber(currency).GetValueOrDefault(0)));
                         }
 
                         foreach (KeyValuePair<string, object> item in response.VirtualGoods.BaseData)
@@ -266,14 +266,14 @@ public class BackendApiCalls : MonoBehaviour
                         // Only the first currency in CURRENCIES order with a nonzero cost is kept.
                         // An item priced in several currencies shows just that one, and an item
                         // with no cost gets currencyCode "" and price 0.
-                        foreach (string item2 in ConstData.CURRENCIES)
+                        foreach (string currency in ConstData.CURRENCIES)
                         {
-                            long temp = item.CurrencyCosts.GetNumber(item2).GetValueOrDefault(0);
+                            long cost = item.CurrencyCosts.GetNumber(currency).GetValueOrDefault(0);
 
-                            if (temp != 0)
+                            if (cost != 0)
                             {
-                                currencyCode = item2;
-                                currencyPrice = (int)temp;
+                                currencyCode = currency;
+                                currencyPrice = (int)cost;
                                 break;
                             }
                         }
@@ -510,11 +510,11 @@ public class BackendApiCalls : MonoBehaviour
     /// The parameters are amounts to consume, and the local balances are replaced with the totals
     /// the server returns.
     /// </summary>
-    public static void ConsumeCurrency(int coinsToAdd, int tokensToAdd)
+    public static void ConsumeCurrency(int coinsToConsume, int tokensToConsume)
     {
         new LogEventRequest().SetEventKey("_CONSUME_CURRENCY")
-        .SetEventAttribute("_COINS_TO_CONSUME", coinsToAdd)
-        .SetEventAttribute("_TOKENS_TO_CONSUME", tokensToAdd)
+        .SetEventAttribute("_COINS_TO_CONSUME", coinsToConsume)
+        .SetEventAttribute("_TOKENS_TO_CONSUME", tokensToConsume)
         .Send((response) =>
         {
             if (!response.HasErrors)
@@ -613,11 +613,11 @@ public class BackendApiCalls : MonoBehaviour
 
         request.Send((topListResponse) =>
         {
-            GetLeaderBoardDataResponse userData = new GetLeaderBoardDataResponse();
+            GetLeaderBoardDataResponse result = new GetLeaderBoardDataResponse();
 
             if (!topListResponse.HasErrors)
             {
-                userData.success = true;
+                result.success = true;
 
                 LeaderboardEntry userEntry = null;
                 foreach (var item in topListResponse.Data)
@@ -633,7 +633,7 @@ public class BackendApiCalls : MonoBehaviour
                 foreach (var leaderboarEntry in topListResponse.First)
                 {
                     LeaderboardEntry leaderboardEntry = JsonUtility.FromJson<LeaderboardEntry>(leaderboarEntry.JSONString);
-                    userData.leaderboard.Add(leaderboardEntry);
+                    result.leaderboard.Add(leaderboardEntry);
                 }
 
                 // The caller's row is appended only when the rank falls past the top `count`, and
@@ -642,42 +642,42 @@ public class BackendApiCalls : MonoBehaviour
                 // entries.
                 if (userEntry != null && userEntry.rank > count)
                 {
-                    userData.leaderboard.Add(null);
-                    userData.leaderboard.Add(userEntry);
+                    result.leaderboard.Add(null);
+                    result.leaderboard.Add(userEntry);
                 }
 
                 if (includeLastPlayer)
                 {
-                    LeaderboardEntry userEntry2 = null;
+                    LeaderboardEntry lastPlayerEntry = null;
 
                     if (topListResponse.Last != null && topListResponse.Last.FirstOrDefault() != null)
                     {
-                        userEntry2 = JsonUtility.FromJson<LeaderboardEntry>(topListResponse.Last.First().JSONString);
+                        lastPlayerEntry = JsonUtility.FromJson<LeaderboardEntry>(topListResponse.Last.First().JSONString);
                     }
 
                     // Skipped when the list is empty, or when the last player is already the final
                     // row, for example when the board holds fewer than `count` entries.
-                    if (userEntry2 != null && userData.leaderboard.Count > 0 && userData.leaderboard.Last().rank != userEntry2.rank)
+                    if (lastPlayerEntry != null && result.leaderboard.Count > 0 && result.leaderboard.Last().rank != lastPlayerEntry.rank)
                     {
 
                         // A null gap marker goes in only when ranks are not consecutive. Example:
                         // final row rank 57 and last player rank 58 get no gap, while 57 and 90
                         // get a null between them.
-                        if (userData.leaderboard.Last().rank + 1 < userEntry2.rank)
+                        if (result.leaderboard.Last().rank + 1 < lastPlayerEntry.rank)
                         {
-                            userData.leaderboard.Add(null);
+                            result.leaderboard.Add(null);
                         }
 
-                        userData.leaderboard.Add(userEntry2);
+                        result.leaderboard.Add(lastPlayerEntry);
                     }
                 }
 
-                callback(userData);
+                callback(result);
             }
             else
             {
-                userData.success = false;
-                callback(userData);
+                result.success = false;
+                callback(result);
             }
         });
     }
