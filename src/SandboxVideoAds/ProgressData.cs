@@ -36,9 +36,7 @@ namespace SandboxVideoAds
             }
 
             string value = PlayerPrefs.GetString(FILE_NAME);
-            ProgressData data = JsonUtility.FromJson<ProgressData>(value);
-
-            return data;
+            return JsonUtility.FromJson<ProgressData>(value);
         }
     }
 }
