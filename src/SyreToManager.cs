@@ -36,13 +36,13 @@ public class SyreToManager : MonoBehaviour
             return;
         }
 
-        var g = Resources.Load<SyreToManager>("SyreTo");
-        g = Instantiate(g, null);
+        var manager = Resources.Load<SyreToManager>("SyreTo");
+        manager = Instantiate(manager, null);
         // Clearing this makes the progress manager reload from PlayerPrefs on first use, instead
         // of keeping the value serialized in the prefab.
-        g.progressManager.progressData = null;
-        g.state = State.AdsNotReady;
-        g.LoadSettings();
+        manager.progressManager.progressData = null;
+        manager.state = State.AdsNotReady;
+        manager.LoadSettings();
     }
 
     public static void MainSceneLoaded()
