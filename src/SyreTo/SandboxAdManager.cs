@@ -30,11 +30,11 @@ namespace SyreTo
 
                 // Entries whose bundleID equals this game's are dropped; data must be assigned or
                 // this throws.
-                foreach (var a in data.adData)
+                foreach (var ad in data.adData)
                 {
-                    if (a.bundleID != bundleID)
+                    if (ad.bundleID != bundleID)
                     {
-                        availableAds.Add(a);
+                        availableAds.Add(ad);
                     }
                 }
             }
